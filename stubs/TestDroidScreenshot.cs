@@ -1,0 +1,4 @@
+// Stand-in for the vendor's test screenshot helper, which AutoPlay only names.
+public class TestDroidScreenshot
+{
+}
