@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Framework;
 
@@ -9,20 +10,29 @@ public class App : Manager<App>
 	private const string SaveKey = "SaveGame";
 
 	[SerializeField] private User.Profile.ProfileData _profileData;
+	[SerializeField] private List<Offer> _offers;
 
 	private static User.Profile _user;
 	private static StoreService _store;
 	private static RemoteConfigService _remoteConfig;
+	private static Ads _ads;
+	private static OffersService _offersService;
+	private static PlayedLevelInfo _lastPlayedLevel;
 
 	public static User.Profile User { get { return _user; } }
 	public static StoreService Store { get { return _store; } }
 	public static RemoteConfigService RemoteConfig { get { return _remoteConfig; } }
+	public static Ads Ads { get { return _ads; } }
+	public static OffersService Offers { get { return _offersService; } }
+	public static PlayedLevelInfo LastPlayedLevel { get { return _lastPlayedLevel; } }
 
 	protected override void Awake()
 	{
 		base.Awake();
 		_remoteConfig = new RemoteConfigService();
 		_store = new StoreService();
+		_ads = GetComponent<Ads>();
+		_offersService = new OffersService(_offers);
 		// The profile is App.User before it loads, as Profile.Load pays through App.User.
 		_user = new User.Profile(_profileData);
 		string saved = PlayerPrefs.GetString(SaveKey, string.Empty);
@@ -36,6 +46,32 @@ public class App : Manager<App>
 	private void Start()
 	{
 		_remoteConfig.UpdateServerDateTime();
+		GotoModeSelect(null);
+	}
+
+	/// <summary>
+	/// The menu, on the given region when there is one.
+	/// </summary>
+	public static void GotoModeSelect(RegionData region)
+	{
+		if (region != null)
+			_user.Regions.Selected = region;
+		Application.LoadLevel("Menu");
+	}
+
+	public static void GotoAirplaneSelect()
+	{
+		ScreenController screens = FindObjectOfType<ScreenController>();
+		screens.GetScreen<MissionBriefingController>().Hide();
+		screens.GetScreen<AirplaneSelectScreen>().Show();
+	}
+
+	public static void PlayLevel(LevelData level)
+	{
+		_lastPlayedLevel = new PlayedLevelInfo(level);
+		_user.Regions.SelectedLevel = level;
+		_user.Regions.Selected = level.Region;
+		Application.LoadLevel(level.SceneName);
 	}
 
 	public static void SaveGame()

@@ -9,6 +9,7 @@ public class LevelData : ScriptableObject
 	[SerializeField] private int _number;
 	[SerializeField] private string _sceneName;
 	[SerializeField] private RegionData _region;
+	[SerializeField] private bool _onDevice;
 
 	private bool _isUnlocked;
 	private bool _isCompleted;
@@ -19,6 +20,16 @@ public class LevelData : ScriptableObject
 	public int Number { get { return _number; } }
 	public string SceneName { get { return _sceneName; } }
 	public RegionData Region { get { return _region; } }
+
+	/// <summary>
+	/// The level's assets are on the device, shipped or downloaded.
+	/// </summary>
+	public bool IsReady { get { return _onDevice || AssetBundleServer.IsReady(_uniqueId); } }
+
+	public void Request()
+	{
+		AssetBundleServer.Request(_uniqueId);
+	}
 
 	public bool IsCompleted { get { return _isCompleted; } }
 	public bool Star1IsCompleted { get { return _stars[0]; } }

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
@@ -210,26 +209,5 @@ public class ProfileTests
 		{
 			Billing.SetForTest(jet.StoreItem.IapId, null, false);
 		}
-	}
-
-	[Fact]
-	public void TheStartPrintsTheLoadedProfile()
-	{
-		Engine.Reset();
-		PlayerPrefs.DeleteAll();
-		PlayerPrefs.Save();
-		StringWriter output = new StringWriter();
-		TextWriter console = Console.Out;
-		Console.SetOut(output);
-		try
-		{
-			Program.Main();
-		}
-		finally
-		{
-			Console.SetOut(console);
-		}
-		Assert.Contains("Level 1, Cadet, XP 0", output.ToString());
-		Assert.Contains("Airplanes owned: Cub", output.ToString());
 	}
 }

@@ -1,0 +1,41 @@
+// Stand-in for the NGUI UI library: widgets keep what they would draw (text, sprite, texture, colour)
+// and draw nothing.
+using UnityEngine;
+
+public class UIWidget : MonoBehaviour
+{
+	public Color color = Color.white;
+
+	// Sizes the widget to its art; there is no art here.
+	public virtual void MakePixelPerfect()
+	{
+	}
+}
+
+public class UILabel : UIWidget
+{
+	public string text;
+}
+
+public class UISprite : UIWidget
+{
+	public string spriteName;
+}
+
+public class UITexture : UIWidget
+{
+	public Texture mainTexture;
+}
+
+public static class NGUITools
+{
+	public static void SetActive(GameObject go, bool state)
+	{
+		go.SetActive(state);
+	}
+
+	public static T FindInParents<T>(Transform trans) where T : Component
+	{
+		return trans.GetComponentInParent<T>();
+	}
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+using Xunit;
+
+public class StartTests
+{
+	[Fact]
+	public void TheStartPlaysASessionAndPrintsTheScreens()
+	{
+		Engine.Reset();
+		PlayerPrefs.DeleteAll();
+		PlayerPrefs.Save();
+
+		string output = Game.Output(Program.Main);
+
+		Assert.Contains("Level 1, Cadet, XP 0", output);
+		Assert.Contains("Airplanes owned: Cub", output);
+		Assert.Contains("Region3/_lockedGroup/_starsNeededlabel: Complete Mountains to unlock", output);
+		Assert.Contains("Scene 'Mission11' couldn't be loaded", output);
+		Assert.Contains("_titleLabel: Coast Delivery", output);
+		Assert.Contains("Airplane2/_buySoftButton/_priceSoftLabel: 1500", output);
+	}
+}
