@@ -67,16 +67,16 @@ public class MissionCompleteScreen : UIScreen
 			_star1.gameObject.SetActive(true);
 			_star1.audio.PlayDelayed(0.2f);
 			_star2.gameObject.SetActive(true);
-			_star1.audio.PlayDelayed(0.3f);
+			_star2.audio.PlayDelayed(0.3f);
 			_star3.gameObject.SetActive(false);
 			break;
 		case 3:
 			_star1.gameObject.SetActive(true);
 			_star1.audio.PlayDelayed(0.2f);
 			_star2.gameObject.SetActive(true);
-			_star1.audio.PlayDelayed(0.3f);
+			_star2.audio.PlayDelayed(0.3f);
 			_star3.gameObject.SetActive(true);
-			_star1.audio.PlayDelayed(0.4f);
+			_star3.audio.PlayDelayed(0.4f);
 			break;
 		}
 		

@@ -7,6 +7,7 @@ public class AMenu : MonoBehaviour
 {
 	public static AMenu mInstance;
 	public static bool ads_ctr;
+	public static GUIStyle Bg3DMsy = new GUIStyle();
 
 	public List<string> Requests = new List<string>();
 

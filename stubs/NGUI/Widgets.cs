@@ -5,6 +5,10 @@ using UnityEngine;
 public class UIWidget : MonoBehaviour
 {
 	public Color color = Color.white;
+	public int width = 100;
+	public int height = 100;
+
+	public Vector2 localSize { get { return new Vector2(width, height); } }
 
 	// Sizes the widget to its art; there is no art here.
 	public virtual void MakePixelPerfect()
@@ -25,6 +29,27 @@ public class UISprite : UIWidget
 public class UITexture : UIWidget
 {
 	public Texture mainTexture;
+}
+
+public class UIProgressBar : MonoBehaviour
+{
+	public float value;
+}
+
+public class UIRoot : MonoBehaviour
+{
+}
+
+// Sends OnClick to its object when its key goes down.
+public class UIKeyBinding : MonoBehaviour
+{
+	public KeyCode keyCode;
+
+	void Update()
+	{
+		if (Input.GetKeyDown(keyCode))
+			gameObject.SendMessage("OnClick");
+	}
 }
 
 public static class NGUITools
