@@ -314,12 +314,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get; set; }
 		public Quaternion rotation { get; set; }
 		public Vector3 localScale { get; set; }
-		public int childCount { get { return children.Count; } }
-
-		public Transform GetChild(int index)
-		{
-			return children[index];
-		}
 
 		// Keeps localPosition; there are no world transforms.
 		public Transform parent
@@ -367,11 +361,6 @@ namespace UnityEngine
 	{
 		public Texture2D(int width, int height)
 		{
-			this.width = width;
-			this.height = height;
 		}
-
-		public int width { get; private set; }
-		public int height { get; private set; }
 	}
 }
