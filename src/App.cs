@@ -11,6 +11,7 @@ public class App : Manager<App>
 
 	[SerializeField] private User.Profile.ProfileData _profileData;
 	[SerializeField] private List<Offer> _offers;
+	[SerializeField] private QualityService _quality;
 
 	private static User.Profile _user;
 	private static StoreService _store;
@@ -18,6 +19,14 @@ public class App : Manager<App>
 	private static Ads _ads;
 	private static OffersService _offersService;
 	private static PlayedLevelInfo _lastPlayedLevel;
+	private static QualityService _qualityService;
+	private static ScreenOverlayService _screenOverlay;
+	private static Social.AchievementManager _achievements;
+
+	/// <summary>
+	/// A level scene is built: its name and build index.
+	/// </summary>
+	public static event System.Action<string, int> LevelLoaded;
 
 	public static User.Profile User { get { return _user; } }
 	public static StoreService Store { get { return _store; } }
@@ -25,6 +34,10 @@ public class App : Manager<App>
 	public static Ads Ads { get { return _ads; } }
 	public static OffersService Offers { get { return _offersService; } }
 	public static PlayedLevelInfo LastPlayedLevel { get { return _lastPlayedLevel; } }
+	public static QualityService Quality { get { return _qualityService; } }
+	public static ScreenOverlayService ScreenOverlay { get { return _screenOverlay; } }
+	public static Social.AchievementManager Achievements { get { return _achievements; } }
+	public static List<SavedObjective> SavedObjectives { get; set; }
 
 	protected override void Awake()
 	{
@@ -33,6 +46,9 @@ public class App : Manager<App>
 		_store = new StoreService();
 		_ads = GetComponent<Ads>();
 		_offersService = new OffersService(_offers);
+		_qualityService = _quality;
+		_screenOverlay = GetComponent<ScreenOverlayService>();
+		_achievements = new Social.AchievementManager();
 		// The profile is App.User before it loads, as Profile.Load pays through App.User.
 		_user = new User.Profile(_profileData);
 		string saved = PlayerPrefs.GetString(SaveKey, string.Empty);
@@ -47,6 +63,22 @@ public class App : Manager<App>
 	{
 		_remoteConfig.UpdateServerDateTime();
 		GotoModeSelect(null);
+	}
+
+	private void OnLevelWasLoaded(int level)
+	{
+		if (LevelLoaded != null)
+			LevelLoaded(Application.loadedLevelName, level);
+	}
+
+	public static void LockRotation()
+	{
+		Screen.orientation = ScreenOrientation.LandscapeLeft;
+	}
+
+	public static void EnableRotation()
+	{
+		Screen.orientation = ScreenOrientation.AutoRotation;
 	}
 
 	/// <summary>

@@ -9,4 +9,17 @@ public static class Analytics
 	{
 		Debug.Log("[Analytics] " + name + " " + string.Join(", ", data.Select(x => x.Key + "=" + x.Value)));
 	}
+
+	public static void StartFreeFlight(int a, int totalLoons) { Log("StartFreeFlight", a, totalLoons); }
+	public static void WinLevel(LevelData level, int stars, int retries) { Log("WinLevel", level, stars, retries); }
+	public static void CurrencyVariation(string reason, string item, int amount) { Log("CurrencyVariation", reason, item, amount); }
+	public static void ObjectiveCompleted(LevelData level, int objectiveNumber) { Log("ObjectiveCompleted", level, objectiveNumber); }
+	public static void FailLevel(LevelData level) { Log("FailLevel", level); }
+	public static void CrashedFreeFlight() { Log("CrashedFreeFlight"); }
+	public static void ExitFreeFlight() { Log("ExitFreeFlight"); }
+
+	static void Log(string name, params object[] values)
+	{
+		Debug.Log("[Analytics] " + name + " " + string.Join(", ", values.Select(x => x is LevelData ? ((LevelData)x).UniqueId : x is Object ? ((Object)x).name : x)));
+	}
 }

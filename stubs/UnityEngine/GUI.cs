@@ -35,6 +35,13 @@ namespace UnityEngine
 	{
 		public static int width { get { return 1280; } }
 		public static int height { get { return 720; } }
+		public static ScreenOrientation orientation { get; set; }
+	}
+
+	public enum ScreenOrientation
+	{
+		AutoRotation,
+		LandscapeLeft
 	}
 
 	// Reads a local file at once.

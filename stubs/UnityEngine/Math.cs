@@ -90,6 +90,59 @@ namespace UnityEngine
 		public float x, y, z, w;
 
 		public static Quaternion identity { get { Quaternion q = new Quaternion(); q.w = 1; return q; } }
+
+		// Degrees, applied about z, then x, then y.
+		public static Quaternion Euler(float x, float y, float z)
+		{
+			return Axis(0, 1, 0, y) * Axis(1, 0, 0, x) * Axis(0, 0, 1, z);
+		}
+
+		static Quaternion Axis(float x, float y, float z, float degrees)
+		{
+			double half = degrees * Math.PI / 360;
+			float s = (float)Math.Sin(half);
+			Quaternion q = new Quaternion();
+			q.x = x * s; q.y = y * s; q.z = z * s; q.w = (float)Math.Cos(half);
+			return q;
+		}
+
+		public Vector3 eulerAngles
+		{
+			get
+			{
+				double ex = Math.Asin(Math.Max(-1, Math.Min(1, 2 * (w * x - y * z))));
+				double ey = Math.Atan2(2 * (w * y + x * z), 1 - 2 * (x * x + y * y));
+				double ez = Math.Atan2(2 * (w * z + x * y), 1 - 2 * (x * x + z * z));
+				return new Vector3(Degrees(ex), Degrees(ey), Degrees(ez));
+			}
+		}
+
+		static float Degrees(double radians)
+		{
+			return (float)((radians * 180 / Math.PI + 360) % 360);
+		}
+
+		public static Quaternion operator *(Quaternion a, Quaternion b)
+		{
+			Quaternion q = new Quaternion();
+			q.x = a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y;
+			q.y = a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z;
+			q.z = a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x;
+			q.w = a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z;
+			return q;
+		}
+
+		public static Vector3 operator *(Quaternion q, Vector3 v)
+		{
+			Vector3 u = new Vector3(q.x, q.y, q.z);
+			Vector3 t = Cross(u, v) * 2;
+			return v + t * q.w + Cross(u, t);
+		}
+
+		static Vector3 Cross(Vector3 a, Vector3 b)
+		{
+			return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
+		}
 	}
 
 	public struct Color

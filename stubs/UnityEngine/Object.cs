@@ -59,6 +59,28 @@ namespace UnityEngine
 				g.Root.keep = true;
 		}
 
+		// Copies the object and its components (not its children) at the given place.
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+		{
+			GameObject source = (GameObject)original;
+			GameObject copy = new GameObject(source.name + "(Clone)");
+			copy.transform.position = position;
+			copy.transform.rotation = rotation;
+			foreach (Component c in source.components)
+				if (!(c is Transform))
+				{
+					Component k = (Component)c.MemberwiseClone();
+					k.go = copy;
+					copy.components.Add(k);
+					if (k is MonoBehaviour)
+					{
+						((MonoBehaviour)k).awoken = ((MonoBehaviour)k).started = false;
+						((MonoBehaviour)k).Activated(true);
+					}
+				}
+			return copy;
+		}
+
 		public static T FindObjectOfType<T>() where T : Object
 		{
 			T[] found = FindObjectsOfType<T>();
@@ -300,7 +322,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class Transform : Component
+	public partial class Transform : Component
 	{
 		internal List<Transform> children = new List<Transform>();
 		Transform up;

@@ -1,0 +1,8 @@
+/// <summary>
+/// A free-flight objective kept across a level load, to be restored at the spot it was taken from.
+/// </summary>
+[System.Serializable]
+public class SavedObjective
+{
+	public string _from;
+}
