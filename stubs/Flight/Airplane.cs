@@ -1,6 +1,7 @@
 // Stand-in for the flight model (the airplane's physics): no physics. It keeps what physics would
 // compute, position, rotation, speed and flight state, as the host sets them, moves by its body's
-// velocity, keeps the controls it is given and raises its events when its state changes.
+// velocity, keeps the controls it is given and raises its events when its state changes. It makes
+// its own parts, as the airplane's prefab holds them: a body, a model and the aircraft.
 using System.Collections;
 using UnityEngine;
 
@@ -23,8 +24,8 @@ public class Airplane : MonoBehaviour
 	public System.Action EventExitDropZone;
 	public System.Action<DropObject> EventObjectDropped;
 
-	[SerializeField] private GameObject _model;
-	[SerializeField] private Aircraft _aircraft;
+	private GameObject _model;
+	private Aircraft _aircraft;
 	private State _state;
 
 	public GameObject Model { get { return _model; } }
@@ -49,6 +50,10 @@ public class Airplane : MonoBehaviour
 
 	private void Awake()
 	{
+		gameObject.AddComponent<Rigidbody>();
+		_model = new GameObject("Model");
+		_model.transform.parent = transform;
+		_aircraft = gameObject.AddComponent<Aircraft>();
 		SteerEnabled = AileronEnabled = RudderEnabled = ElevatorEnabled = true;
 		LandingGearEnabled = true;
 	}
