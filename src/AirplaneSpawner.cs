@@ -12,4 +12,15 @@ public class AirplaneSpawner : MonoBehaviour
 		airplane.transform.rotation = spawnPoint.rotation;
 		return airplane.AddComponent<Airplane>();
 	}
+
+	/// <summary>
+	/// Replaces the airplane's controller with a new T.
+	/// </summary>
+	public T SetControlType<T>(Airplane airplane) where T : AirplaneController
+	{
+		Object.Destroy(airplane.GetComponent<AirplaneController>());
+		T controller = airplane.gameObject.AddComponent<T>();
+		controller.Init(airplane);
+		return controller;
+	}
 }

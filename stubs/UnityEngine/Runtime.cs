@@ -141,6 +141,9 @@ namespace UnityEngine
 
 	public static class Input
 	{
+		// The device lies level.
+		public static Vector3 acceleration { get { return Vector3.zero; } }
+
 		public static bool GetKeyDown(KeyCode key)
 		{
 			return Engine.keys.Contains(key);
