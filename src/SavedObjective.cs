@@ -5,4 +5,8 @@
 public class SavedObjective
 {
 	public string _from;
+	public string _to;
+	public int _reward;
+	public int _passengers;
+	public float _time;
 }
