@@ -1,0 +1,3 @@
+public class WarningMaxAltitude : Warning
+{
+}
