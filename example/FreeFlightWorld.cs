@@ -57,7 +57,7 @@ public static partial class Scenes
 			overview.position = new Vector3(0, 800, -2500);
 			overview.rotation = Quaternion.Euler(20, 0, 0);
 			AirplaneSnapshot glider = Set(new AirplaneSnapshot(), "_position", new Vector3(0, 400, -1500), "_rotation", Quaternion.identity, "_speed", 45f, "_state", global::Airplane.State.Flying);
-			Set(controller, "_spots", spots, "_overviewCameraPosition", overview, "_airplaneStart", Set(new AirplaneStart(), "_airplaneSnapshot", glider));
+			Set(controller, "_spots", spots, "_overviewCameraPosition", overview, "_airplaneStart", Set(Child<AirplaneStart>(controller, "GliderStart"), "_airplaneSnapshot", glider));
 		});
 	}
 }

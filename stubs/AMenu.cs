@@ -8,6 +8,7 @@ public class AMenu : MonoBehaviour
 	public static AMenu mInstance;
 	public static bool ads_ctr;
 	public static GUIStyle Bg3DMsy = new GUIStyle();
+	public static LevelController levelController;
 
 	public List<string> Requests = new List<string>();
 
