@@ -4,15 +4,16 @@ public static partial class Scenes
 {
 	/// <summary>
 	/// The level scenes App.PlayLevel loads: a mission scene for each mission of the game's data
-	/// ("Mission" + region + number) and a free-flight scene for each region ("FreeFlight" + region).
+	/// ("Mission" + region + number) and a free-flight scene for each region but training ("FreeFlight" + region).
 	/// </summary>
 	static void RegisterLevels()
 	{
-		for (int region = 1; region <= 3; ++region)
+		for (int region = 0; region <= 3; ++region)
 		{
 			int r = region;
-			Engine.AddScene("FreeFlight" + r, () => FreeFlightLevel(r));
-			for (int number = 1; number <= 3; ++number)
+			if (r > 0)
+				Engine.AddScene("FreeFlight" + r, () => FreeFlightLevel(r));
+			for (int number = r > 0 ? 1 : 0; number <= 3; ++number)
 			{
 				int n = number;
 				Engine.AddScene("Mission" + r + n, () => Level(MissionWorld(r, n).GetComponent<CheckpointController>()));

@@ -122,7 +122,7 @@ public static class Program
 	/// <summary>
 	/// The host's part of the flight model: the airplane is there, at that speed, in that state.
 	/// </summary>
-	static void Fly(Airplane airplane, Airplane.State state, Vector3 position, float knots)
+	public static void Fly(Airplane airplane, Airplane.State state, Vector3 position, float knots)
 	{
 		airplane.SetState(state);
 		airplane.Aircraft.AirspeedKnots = knots;

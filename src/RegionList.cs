@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using Framework;
 
 /// <summary>
@@ -21,11 +22,11 @@ public class RegionList : IEnumerable<RegionData>, ISaveable
 	public LevelData SelectedLevel { get; set; }
 
 	/// <summary>
-	/// The last region in order that is unlocked.
+	/// The unlocked region of the highest number.
 	/// </summary>
 	public RegionData Top
 	{
-		get { return _regions.FindLast(x => x.IsUnlocked); }
+		get { return _regions.FindAll(x => x.IsUnlocked).OrderBy(x => x.Number).LastOrDefault(); }
 	}
 
 	public RegionData this[int index] { get { return _regions[index]; } }

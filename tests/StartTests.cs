@@ -15,8 +15,11 @@ public class StartTests
 		Assert.Contains("Level 1, Cadet, XP 0", output);
 		Assert.Contains("Airplanes owned: Cub", output);
 		Assert.Contains("Region3/_lockedGroup/_starsNeededlabel: Complete Mountains to unlock", output);
-		Assert.Contains("Scene 'Mission11' couldn't be loaded", output);
+		Assert.Contains("_locationLabel: Coast", output);
+		Assert.Contains("_reward/_label: 400", output);
 		Assert.Contains("_titleLabel: Coast Delivery", output);
 		Assert.Contains("Airplane2/_buySoftButton/_priceSoftLabel: 1500", output);
+		Assert.Contains("_noticeLabel: Mission completed! +200 coins +20 XP", output);
+		Assert.Contains("[Analytics] ExitFreeFlight", output);
 	}
 }
