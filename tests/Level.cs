@@ -13,7 +13,7 @@ public static class Level
 	{
 		Game.Menu();
 		LevelData level = App.User.Regions[(region + 3) % 4][number];
-		App.User.SelectedAirplane = ((MissionData)level).MissionAirplanes[0];
+		App.User.SelectedAirplane = ((MissionData)level).MissionAirplanes.Find(x => x.IsReady);
 		if (beforePlay != null)
 			beforePlay();
 		App.PlayLevel(level);

@@ -50,4 +50,223 @@ public class MissionTests
 		Engine.Step(0.1f);
 		Assert.Equal(App.User.Regions[1], App.User.Regions.Selected);
 	}
+
+	[Fact]
+	public void ACrashShowsTheFailScreenTwoSecondsLaterWithoutRetryBeforeACheckpoint()
+	{
+		Level.Play(1, 1);
+		Level.Fly(Airplane.State.Crashed, 0, 0, 100, 0);
+		Assert.False(Level.Screen<MissionFailScreen>().IsActive());
+		Assert.Equal("You crashed", Level.FailCause());
+		Assert.False(Game.Shows(Level.Screen<MissionFailScreen>(), "_retryButton"));
+	}
+
+	[Fact]
+	public void OutOfBoundsCountsDownTwentySecondsUnlessTheAirplaneComesBack()
+	{
+		Level.Play(1, 1);
+		WarningOutOfBounds warning = Object.FindObjectOfType<ScreenController>().GetComponentsInChildren<WarningOutOfBounds>(true)[0];
+		Level.Fly(Airplane.State.Flying, 3000, 100, 0);
+		Assert.True(warning.gameObject.activeSelf);
+		Assert.Equal("20", Game.Text(warning, "_countDownLabel"));
+		Level.Fly(Airplane.State.Flying, 0, 100, 0);
+		Assert.False(warning.gameObject.activeSelf);
+		Level.Fly(Airplane.State.Flying, 3000, 100, 0);
+		Engine.Run(17.0f);
+		Assert.Equal("You left the area", Level.FailCause());
+	}
+
+	[Fact]
+	public void TheAltitudeLimitForTenSecondsAndTheObjectiveAndMissionTimeLimitsFail()
+	{
+		Level.Play(1, 3);
+		Level.Fly(Airplane.State.Flying, 0, 400, 0);
+		Engine.Run(7.0f);
+		Assert.Equal("You flew too high", Level.FailCause());
+		Level.Play(1, 3);
+		Engine.Run(58.0f);
+		Assert.Equal("You ran out of time", Level.FailCause());
+		Level.Play(1, 2);
+		Level.Fly(Airplane.State.Takeoff, 0, 50, 600, 80);
+		Engine.Run(178.0f);
+		Assert.Equal("You ran out of time", Level.FailCause());
+	}
+
+	[Theory]
+	[InlineData(2, 3, "You finished 3rd")]
+	[InlineData(3, 1, "The wing walker fell")]
+	[InlineData(2, 2, "You lost your target")]
+	public void ARaceLostAFallenWingWalkerAndALostTargetFail(int region, int number, string cause)
+	{
+		Level.Play(region, number);
+		Level.Fly(Airplane.State.Takeoff, 0, 50, 600, 80);
+		Level.Airplane.transform.rotation = Quaternion.Euler(0, 0, 45);
+		Engine.Run(110.0f);
+		if (number == 3)
+			Level.Fly(Airplane.State.Landed, 0, 0, 3000, 0);
+		Assert.Equal(cause, Level.FailCause());
+	}
+
+	[Fact]
+	public void RetryPutsTheAirplaneAtTheCheckpointWithItsTimeForThePriceAndCostsTheThirdStar()
+	{
+		Level.Play(1, 2, () => App.User.SoftCurrency = 100);
+		MissionController mission = Object.FindObjectOfType<MissionController>();
+		Level.Fly(Airplane.State.Takeoff, 0, 50, 600, 80);
+		Level.Fly(Airplane.State.Flying, 0, 100, 1500);
+		float atCheckpoint = mission.RemaningTime;
+		Level.Fly(Airplane.State.Crashed, 0, 0, 2000, 0);
+		Level.FailCause();
+		Level.Screen<MissionFailScreen>().Retry();
+		Assert.Equal(90, App.User.SoftCurrency);
+		Assert.Equal(new Vector3(0, 100, 1500), Level.Airplane.Position);
+		Assert.True(mission.RemaningTime > atCheckpoint);
+		Assert.True(Level.Screen<HudScreen>().IsActive());
+		Level.Fly(Airplane.State.Landed, 0, 0, 3000, 0);
+		Engine.Run(3.0f);
+		Assert.False(App.User.Regions[0][2].Star3IsCompleted);
+		Assert.True(App.User.Regions[0][2].Star1IsCompleted);
+	}
+
+	[Fact]
+	public void RestartReloadsTheLevelAndExitSavesAndGoesToTheMenu()
+	{
+		LevelController level = Level.Play(1, 1);
+		Level.Fly(Airplane.State.Crashed, 0, 0, 100, 0);
+		Level.FailCause();
+		Level.Screen<MissionFailScreen>().Restart();
+		Engine.Run(4.0f);
+		Assert.NotSame(level, Object.FindObjectOfType<LevelController>());
+		Assert.Equal("Mission11", Application.loadedLevelName);
+		Level.Screen<HudScreen>().TogglePause();
+		Level.Screen<PauseScreen>().Exit();
+		Engine.Step(0.1f);
+		Assert.Equal("Menu", Application.loadedLevelName);
+		Assert.NotEqual("", PlayerPrefs.GetString("SaveGame", ""));
+	}
+
+	[Fact]
+	public void PauseStopsPlayAndSoundUntilResumedAndTheAppComingBackPausesUnlessAFailShows()
+	{
+		Level.Play(1, 1);
+		HudScreen hud = Level.Screen<HudScreen>();
+		PauseScreen pause = Level.Screen<PauseScreen>();
+		hud.TogglePause();
+		Assert.True(pause.IsActive() && !hud.IsActive() && Level.Airplane.Paused);
+		Assert.Equal(0, AudioListener.volume);
+		pause.Simulation();
+		Assert.NotNull(Level.Airplane.GetComponent<SimulationAirplaneController>());
+		pause.Resume();
+		Assert.True(!pause.IsActive() && hud.IsActive() && !Level.Airplane.Paused);
+		Assert.Equal(1, AudioListener.volume);
+		Engine.Broadcast("OnApplicationPause", false);
+		Assert.True(pause.IsActive());
+		pause.Resume();
+		Level.Fly(Airplane.State.Crashed, 0, 0, 100, 0);
+		Level.FailCause();
+		Engine.Broadcast("OnApplicationPause", false);
+		Assert.False(pause.IsActive());
+	}
+
+	[Fact]
+	public void HudControlsDriveTheAirplane()
+	{
+		Level.Play(2, 1);
+		HudScreen hud = Level.Screen<HudScreen>();
+		Airplane airplane = Level.Airplane;
+		hud.SetThrottle(1);
+		Assert.Equal(1, airplane.Throttle);
+		Assert.False(airplane.BrakesEnabled);
+		hud.ToggleEngines();
+		hud.ToggleLandingGear();
+		hud.PowerUp();
+		Assert.False(airplane.EnginesOn || airplane.LandingGearEnabled);
+		Assert.True(airplane.PowerupOn);
+		hud.ToggleTimeScale();
+		Assert.Equal(2, Time.timeScale);
+		Assert.Contains("showVideo(11, 0)", AMenu.mInstance.Requests);
+		hud.ToggleTimeScale();
+		Assert.Equal(1, Time.timeScale);
+		Level.Fly(Airplane.State.Landing, 0, 50, 600, 60);
+		Assert.True(Game.Shows(hud, "_breakAlert"));
+		hud.ToggleBrakes();
+		Assert.False(Game.Shows(hud, "_breakAlert"));
+		Level.Fly(Airplane.State.Flying, 500, 50, 1800);
+		Assert.True(Game.Shows(hud, "_dropButton"));
+		hud.Drop();
+		Engine.Run(3.0f);
+		Assert.Equal(3, Object.FindObjectsOfType<DropObject>().Length);
+	}
+
+	[Fact]
+	public void TheHudShowsFlightInfoAndWarnsOfTheGearLowAndSlowOrHighAndSlow()
+	{
+		Level.Play(1, 2);
+		HudScreen hud = Level.Screen<HudScreen>();
+		Level.Airplane.Aircraft.RateOfClimbFPM = -500;
+		Level.Fly(Airplane.State.Flying, 0, 100, 300, 50);
+		Assert.Equal("50 kt  100  -500 fpm", Game.Text(hud, "_hudInfoLabel"));
+		Assert.StartsWith("2:5", Game.Text(hud, "_targetTimeLabel"));
+		Assert.False(Game.Shows(hud, "_landingGearAlert"));
+		hud.ToggleLandingGear();
+		Engine.Step(0.1f);
+		Assert.True(Game.Shows(hud, "_landingGearAlert"));
+		Level.Fly(Airplane.State.Flying, 0, 400, 300, 50);
+		Assert.False(Game.Shows(hud, "_landingGearAlert"));
+		hud.ToggleLandingGear();
+		Engine.Step(0.1f);
+		Assert.True(Game.Shows(hud, "_landingGearAlert"));
+	}
+
+	[Fact]
+	public void TurbulenceShakesTheModelAtAltitudeAndCrosswindPushesNearItsMarkerUntilPaused()
+	{
+		Level.Play(3, 2);
+		Airplane airplane = Level.Airplane;
+		Level.Fly(Airplane.State.Flying, 0, 1500, 0);
+		Assert.NotEqual(Vector3.zero, airplane.Model.transform.localPosition);
+		Assert.InRange(airplane.rigidbody.velocity.x, -21.0f, -1.0f);
+		Level.Fly(Airplane.State.Flying, 0, 100, 0);
+		Engine.Run(2.0f);
+		Assert.Equal(Vector3.zero, airplane.Model.transform.localPosition);
+		Level.Screen<HudScreen>().TogglePause();
+		airplane.rigidbody.velocity = Vector3.zero;
+		Engine.Run(1.0f);
+		Assert.Equal(Vector3.zero, airplane.rigidbody.velocity);
+		Level.Screen<PauseScreen>().Resume();
+		Engine.Run(1.0f);
+		Assert.NotEqual(Vector3.zero, airplane.rigidbody.velocity);
+	}
+
+	[Fact]
+	public void TheTakeOffTutorialLocksTheControlsUntilItsTipsUnlockThem()
+	{
+		Level.Play(0, 0);
+		Airplane airplane = Level.Airplane;
+		Assert.True(TipSystemManager.IsTipShowing("HoldDevice"));
+		Assert.False(Level.Screen<HudScreen>().IsActive() || airplane.ElevatorEnabled || airplane.SteerEnabled);
+		Engine.Run(4.0f);
+		Assert.True(TipSystemManager.IsTipShowing("Accelerate"));
+		Level.Screen<HudScreen>().SetThrottle(1);
+		Level.Fly(Airplane.State.Takeoff, 0, 10, 100, 80);
+		Assert.False(TipSystemManager.IsTipShowing("Accelerate"));
+		Assert.True(airplane.ElevatorEnabled && !airplane.SteerEnabled);
+		Level.Fly(Airplane.State.Flying, 0, 50, 300);
+		Assert.True(airplane.SteerEnabled);
+	}
+
+	[Fact]
+	public void LevelTipsShowOnTheirLevelsAndTheSpeedOfSoundIsAnAchievement()
+	{
+		Level.Play(1, 1);
+		Level.Fly(Airplane.State.Flying, 0, 300, 1500, 700);
+		Assert.True(TipSystemManager.IsTipShowing("SlowDown"));
+		Assert.Equal(100, App.Achievements.Progress[Social.AchievementManager.AchievementType.SpeedOfSound]);
+		Level.Play(0, 1);
+		Level.Fly(Airplane.State.Flying, 0, 300, 2000);
+		Assert.True(TipSystemManager.IsTipShowing("Objectives"));
+		Level.Play(0, 3);
+		Level.Fly(Airplane.State.Flying, 0, 300, 2000);
+		Assert.True(TipSystemManager.IsTipShowing("LandingGear"));
+	}
 }

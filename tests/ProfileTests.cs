@@ -191,7 +191,7 @@ public class ProfileTests
 	public void AnInAppPurchaseIsBoughtOnlyWhenBillingPays()
 	{
 		Game.Boot();
-		AirplaneData jet = App.User.Inventory.GetItemsData<AirplaneData>().Last();
+		AirplaneData jet = App.User.Inventory.GetItemsData<AirplaneData>().ElementAt(2);
 
 		Assert.Null(App.Store.ProductInfo(jet.StoreItem));
 		Assert.False(App.Store.Buy(jet.StoreItem, 1));

@@ -50,12 +50,12 @@ public class Airplane : MonoBehaviour
 
 	private void Awake()
 	{
-		gameObject.AddComponent<Rigidbody>();
+		gameObject.AddComponent<Rigidbody>().mass = 1000.0f;
 		_model = new GameObject("Model");
 		_model.transform.parent = transform;
 		_aircraft = gameObject.AddComponent<Aircraft>();
 		SteerEnabled = AileronEnabled = RudderEnabled = ElevatorEnabled = true;
-		LandingGearEnabled = true;
+		LandingGearEnabled = BrakesEnabled = true;
 	}
 
 	private void Update()
