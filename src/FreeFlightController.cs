@@ -31,6 +31,8 @@ public class FreeFlightController : MonoBehaviour
 		{
 			MissionSpot spot = _spots[i];
 			spot.LandedSpotEvent += LandedSpot;
+			if (spot.CurrentType != MissionSpot.MissionType.None)
+				continue;
 			if (i % 2 == 0)
 				spot.SetMission(MissionSpot.MissionType.Coin);
 			else

@@ -101,4 +101,14 @@ public class FreeFlightTests
 		Level.Fly(Airplane.State.Flying, 1000, 100, 1000);
 		Assert.Equal(12, trees());
 	}
+
+	[Fact]
+	public void SavedObjectivesStartTheFlightAtTheirSpotWithTheirList()
+	{
+		SavedObjective saved = new SavedObjective { _from = "Bay", _to = "Farm", _reward = 300 };
+		Level.Play(1, 0, () => App.SavedObjectives = new System.Collections.Generic.List<SavedObjective> { saved });
+		Assert.Equal(Object.FindObjectsOfType<MissionSpot>().First(x => x.name == "Bay").AirplaneSpawnPoint.position, Level.Airplane.Position);
+		Assert.Equal("Farm  300", Level.Screen<FreeFlightMissionScreen>().GetComponentsInChildren<UILabel>(false)[0].text);
+		Assert.Null(App.SavedObjectives);
+	}
 }

@@ -127,7 +127,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (GameObject g in objects.ToArray())
-				g.Kill(false);
+				g.Kill(true);
 			objects.Clear();
 			routines.Clear();
 			invokes.Clear();
