@@ -9,7 +9,7 @@ public class MissionTests
 		Level.Play(1, 1);
 		Assert.True(Level.Screen<HudScreen>().IsActive());
 		Assert.False(Level.Screen<HomeScreen>().IsActive());
-		Assert.Equal("TakeOff", Game.Text(Level.Screen<HudScreen>(), "_objectiveLabel"));
+		Assert.Equal("Take off and climb to the marker", Game.Text(Level.Screen<HudScreen>(), "_objectiveLabel"));
 
 		Level.FlyMission(true);
 		MissionCompleteScreen complete = Level.Screen<MissionCompleteScreen>();
