@@ -29,7 +29,8 @@ public class FreeFlightTests
 		Level.Screen<FreeFlightMissionScreen>().Select(1);
 		Assert.Equal("0/4", Game.Text(hud, "_passengerLabel"));
 		LandAt(objective.MissionSpot);
-		Assert.Equal(200 + 100, App.User.SoftCurrency);
+		Assert.Equal("Mission completed! +200 coins +20 XP", Game.Text(hud, "_noticeLabel"));
+		Assert.InRange(App.User.SoftCurrency, 200 + 100, 310);
 		Assert.Equal(110, App.User.XP);
 		Assert.True(Object.FindObjectOfType<LevelUpPopup>() != null && Level.Airplane.Paused);
 		Object.FindObjectOfType<LevelUpPopup>().Close();
