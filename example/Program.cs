@@ -54,11 +54,8 @@ public static class Program
 	static void FlyMission()
 	{
 		ScreenController screens = GameObject.FindObjectOfType<ScreenController>();
-		Print(screens.GetScreen<HomeScreen>());
-		Engine.Run(3.5f);
-		HudScreen hud = screens.GetScreen<HudScreen>();
+		HudScreen hud = Overview(screens);
 		Airplane airplane = GameObject.FindObjectOfType<Airplane>();
-		Print(hud);
 		Console.WriteLine("> throttle up and take off");
 		hud.SetThrottle(1.0f);
 		Fly(airplane, Airplane.State.Takeoff, new Vector3(0, 50, 600), 80);
@@ -84,11 +81,8 @@ public static class Program
 	static void FreeFlight()
 	{
 		ScreenController screens = GameObject.FindObjectOfType<ScreenController>();
-		Print(screens.GetScreen<HomeScreen>());
-		Engine.Run(3.5f);
-		HudScreen hud = screens.GetScreen<HudScreen>();
+		HudScreen hud = Overview(screens);
 		Airplane airplane = GameObject.FindObjectOfType<Airplane>();
-		Print(hud);
 		MissionSpot spot = GameObject.FindObjectsOfType<MissionSpot>().First(x => x.GetObjectives().Count > 0 && Vector3.Distance(x.transform.position, airplane.Position) > 500);
 		Console.WriteLine("> fly to " + spot.name + " and land");
 		hud.SetThrottle(1.0f);
@@ -117,6 +111,17 @@ public static class Program
 		screens.GetScreen<PauseScreen>().Exit();
 		Engine.Run(0.5f);
 		Console.WriteLine("Coins " + App.User.SoftCurrency + ", XP " + App.User.XP + ", balloons " + App.User.TotalLoons + ", flight time " + App.User.TotalFlightTime + " s");
+	}
+
+	/// <summary>
+	/// The level's overview, then its HUD once the flight starts.
+	/// </summary>
+	static HudScreen Overview(ScreenController screens)
+	{
+		Print(screens.GetScreen<HomeScreen>());
+		Engine.Run(3.5f);
+		Print(screens.GetScreen<HudScreen>());
+		return screens.GetScreen<HudScreen>();
 	}
 
 	/// <summary>

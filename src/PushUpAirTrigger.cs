@@ -7,7 +7,7 @@ public class PushUpAirTrigger : MonoBehaviour
 
 	[SerializeField] private float _radius = 60;
 	[SerializeField] private float _height = 600;
-	[SerializeField] private float _push = 15;
+	[SerializeField] private float _push = 15000;
 	private Airplane _airplane;
 	private bool _inside;
 
