@@ -84,8 +84,11 @@ public class FreeFlightController : MonoBehaviour
 		if (objective.IsProgressMission && EventObjectiveProgressPrepare != null)
 			EventObjectiveProgressPrepare(objective.ProgressPartial);
 		while (objective.ProgressPartial < objective.ProgressTotal)
+		{
+			objective.ProgressPartial++;
 			if (EventObjectiveProgress != null)
-				EventObjectiveProgress(++objective.ProgressPartial, objective.ProgressTotal);
+				EventObjectiveProgress(objective.ProgressPartial, objective.ProgressTotal);
+		}
 		if (EventObjectiveCompleted != null)
 			EventObjectiveCompleted(objective);
 	}
@@ -109,11 +112,15 @@ public class FreeFlightController : MonoBehaviour
 	{
 		float time = GameTime.DeltaTime;
 		FreeFlightObjective objective = _objective;
-		if (objective != null && objective.TimeLimit > 0 && (objective.RemaningTime -= time) <= 0)
+		if (objective != null && objective.TimeLimit > 0)
 		{
-			_objective = null;
-			if (EventObjectiveTimeOut != null)
-				EventObjectiveTimeOut(objective);
+			objective.RemaningTime -= time;
+			if (objective.RemaningTime <= 0)
+			{
+				_objective = null;
+				if (EventObjectiveTimeOut != null)
+					EventObjectiveTimeOut(objective);
+			}
 		}
 		if (_airplane == null || _airplane.Paused)
 			return;

@@ -40,6 +40,7 @@ public class FreeFlightMissionScreen : UIScreen
 
 	public void Select(int index)
 	{
-		if (EventMissionSelected != null) EventMissionSelected(_objectives[index]);
+		if (EventMissionSelected != null)
+			EventMissionSelected(_objectives[index]);
 	}
 }

@@ -280,7 +280,8 @@ public class HudScreen : UIScreen
 
 	public void OnThrottleChanged()
 	{
-		if (EventThrottleChanged != null) EventThrottleChanged(_throttle.value);
+		if (EventThrottleChanged != null)
+			EventThrottleChanged(_throttle.value);
 	}
 
 	public void SetThrottle(float value)
@@ -291,22 +292,26 @@ public class HudScreen : UIScreen
 
 	public void OnRudderChanged()
 	{
-		if (EventRudderChanged != null) EventRudderChanged(_rudder.value * 2 - 1);
+		if (EventRudderChanged != null)
+			EventRudderChanged(_rudder.value * 2 - 1);
 	}
 
 	public void ToggleEngines()
 	{
-		if (EventToggleEngines != null) EventToggleEngines(Toggle(_enginesOn));
+		if (EventToggleEngines != null)
+			EventToggleEngines(Toggle(_enginesOn));
 	}
 
 	public void ToggleBrakes()
 	{
-		if (EventToggleBrakes != null) EventToggleBrakes(Toggle(_brakesOn));
+		if (EventToggleBrakes != null)
+			EventToggleBrakes(Toggle(_brakesOn));
 	}
 
 	public void ToggleLandingGear()
 	{
-		if (EventToggleLandingGear != null) EventToggleLandingGear(Toggle(_landingGearDown));
+		if (EventToggleLandingGear != null)
+			EventToggleLandingGear(Toggle(_landingGearDown));
 	}
 
 	private static bool Toggle(GameObject state)
@@ -317,26 +322,31 @@ public class HudScreen : UIScreen
 
 	public void TogglePause()
 	{
-		if (EventTogglePause != null) EventTogglePause();
+		if (EventTogglePause != null)
+			EventTogglePause();
 	}
 
 	public void Drop()
 	{
-		if (EventDropPressed != null) EventDropPressed();
+		if (EventDropPressed != null)
+			EventDropPressed();
 	}
 
 	public void ToggleTimeScale()
 	{
-		if (EventToggleTimeScale != null) EventToggleTimeScale();
+		if (EventToggleTimeScale != null)
+			EventToggleTimeScale();
 	}
 
 	public void PowerUp()
 	{
-		if (EventPowerUpButtonPressed != null) EventPowerUpButtonPressed();
+		if (EventPowerUpButtonPressed != null)
+			EventPowerUpButtonPressed();
 	}
 
 	public void GliderFlyAgain()
 	{
-		if (EventGliderFlyAgainPressed != null) EventGliderFlyAgainPressed();
+		if (EventGliderFlyAgainPressed != null)
+			EventGliderFlyAgainPressed();
 	}
 }

@@ -24,12 +24,14 @@ public class InfoPopupScreen : UIScreen
 	public void Button1()
 	{
 		Hide();
-		if (EventCancelPressed != null) EventCancelPressed();
+		if (EventCancelPressed != null)
+			EventCancelPressed();
 	}
 
 	public void Button2()
 	{
 		Hide();
-		if (EventButtonPressed != null) EventButtonPressed();
+		if (EventButtonPressed != null)
+			EventButtonPressed();
 	}
 }

@@ -94,10 +94,18 @@ public class MissionController : MonoBehaviour
 		if (_objective == null)
 			return;
 		MissionObjective objective = _objective;
-		if (RemaningTime > 0.0f && (RemaningTime = Mathf.Max(0.0f, RemaningTime - GameTime.DeltaTime)) == 0.0f && EventMissionTimeOut != null)
-			EventMissionTimeOut();
-		if (objective.RemaningTime > 0.0f && (objective.RemaningTime = Mathf.Max(0.0f, objective.RemaningTime - GameTime.DeltaTime)) == 0.0f && EventObjectiveTimeOut != null)
-			EventObjectiveTimeOut(objective);
+		if (RemaningTime > 0.0f)
+		{
+			RemaningTime = Mathf.Max(0.0f, RemaningTime - GameTime.DeltaTime);
+			if (RemaningTime == 0.0f && EventMissionTimeOut != null)
+				EventMissionTimeOut();
+		}
+		if (objective.RemaningTime > 0.0f)
+		{
+			objective.RemaningTime = Mathf.Max(0.0f, objective.RemaningTime - GameTime.DeltaTime);
+			if (objective.RemaningTime == 0.0f && EventObjectiveTimeOut != null)
+				EventObjectiveTimeOut(objective);
+		}
 
 		foreach (CollectableStar star in _stars)
 			if (star.gameObject.activeSelf && Vector3.Distance(star.transform.position, _airplane.Position) <= _starReach)

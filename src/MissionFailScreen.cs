@@ -25,16 +25,19 @@ public class MissionFailScreen : UIScreen
 		if (App.User.SoftCurrency < _retryPrice)
 			return;
 		App.User.SoftCurrency -= _retryPrice;
-		if (EventRetryMission != null) EventRetryMission();
+		if (EventRetryMission != null)
+			EventRetryMission();
 	}
 
 	public void Restart()
 	{
-		if (EventRestartMission != null) EventRestartMission();
+		if (EventRestartMission != null)
+			EventRestartMission();
 	}
 
 	public void Continue()
 	{
-		if (EventContinue != null) EventContinue();
+		if (EventContinue != null)
+			EventContinue();
 	}
 }

@@ -19,31 +19,37 @@ public class PauseScreen : UIScreen
 
 	public void Resume()
 	{
-		if (EventTogglePause != null) EventTogglePause();
+		if (EventTogglePause != null)
+			EventTogglePause();
 	}
 
 	public void Restart()
 	{
-		if (EventRestartMission != null) EventRestartMission();
+		if (EventRestartMission != null)
+			EventRestartMission();
 	}
 
 	public void Exit()
 	{
-		if (EventExitMission != null) EventExitMission();
+		if (EventExitMission != null)
+			EventExitMission();
 	}
 
 	public void Calibrate()
 	{
-		if (EventCalibrate != null) EventCalibrate();
+		if (EventCalibrate != null)
+			EventCalibrate();
 	}
 
 	public void Arcade()
 	{
-		if (EventSetControlArcade != null) EventSetControlArcade();
+		if (EventSetControlArcade != null)
+			EventSetControlArcade();
 	}
 
 	public void Simulation()
 	{
-		if (EventSetControlSimulation != null) EventSetControlSimulation();
+		if (EventSetControlSimulation != null)
+			EventSetControlSimulation();
 	}
 }

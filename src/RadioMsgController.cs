@@ -28,6 +28,7 @@ public class RadioMsgController : MonoBehaviour
 			return;
 		RadioMsg msg = _queue.Dequeue();
 		_onAir = msg.Duration;
-		if (DisplayMessageEvent != null) DisplayMessageEvent(msg);
+		if (DisplayMessageEvent != null)
+			DisplayMessageEvent(msg);
 	}
 }

@@ -34,7 +34,8 @@ public class SpaceSubdivisionData : ScriptableObject
 
 	public void FindRegions(Vector3 position, int range, List<SubdivisionRegion> found)
 	{
-		int column = Mathf.FloorToInt((position.x - _origin.x) / _cellSize), row = Mathf.FloorToInt((position.z - _origin.z) / _cellSize);
+		int column = Mathf.FloorToInt((position.x - _origin.x) / _cellSize);
+		int row = Mathf.FloorToInt((position.z - _origin.z) / _cellSize);
 		found.Clear();
 		for (int i = 0; i < _regions.Count; i++)
 			if (Mathf.Abs(i % _columns - column) <= range && Mathf.Abs(i / _columns - row) <= range)

@@ -1,7 +1,7 @@
-using System.Collections.Generic;
-
 // Stand-in for the billing service (in-app purchases): there is no store to reach, so it answers
 // unpaid, with no product info and no purchase, unless a test's own call sets them.
+using System.Collections.Generic;
+
 public static class Billing
 {
 	private static Dictionary<string, StoreProductInfo> _products = new Dictionary<string, StoreProductInfo>();

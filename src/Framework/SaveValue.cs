@@ -9,7 +9,9 @@ namespace Framework
 	{
 		private object _value;
 
-		protected SaveValue() { }
+		protected SaveValue()
+		{
+		}
 
 		public SaveValue(object value)
 		{
@@ -18,15 +20,45 @@ namespace Framework
 
 		public object Value { get { return _value; } }
 
-		public static implicit operator SaveValue(string v) { return new SaveValue(v); }
-		public static implicit operator SaveValue(int v) { return new SaveValue(v); }
-		public static implicit operator SaveValue(float v) { return new SaveValue(v); }
-		public static implicit operator SaveValue(bool v) { return new SaveValue(v); }
+		public static implicit operator SaveValue(string v)
+		{
+			return new SaveValue(v);
+		}
+
+		public static implicit operator SaveValue(int v)
+		{
+			return new SaveValue(v);
+		}
+
+		public static implicit operator SaveValue(float v)
+		{
+			return new SaveValue(v);
+		}
+
+		public static implicit operator SaveValue(bool v)
+		{
+			return new SaveValue(v);
+		}
 
 		// A missing value reads back as a null string.
-		public static explicit operator string(SaveValue v) { return v == null ? null : (string)v._value; }
-		public static explicit operator int(SaveValue v) { return Convert.ToInt32(v._value); }
-		public static explicit operator float(SaveValue v) { return Convert.ToSingle(v._value); }
-		public static explicit operator bool(SaveValue v) { return (bool)v._value; }
+		public static explicit operator string(SaveValue v)
+		{
+			return v == null ? null : (string)v._value;
+		}
+
+		public static explicit operator int(SaveValue v)
+		{
+			return Convert.ToInt32(v._value);
+		}
+
+		public static explicit operator float(SaveValue v)
+		{
+			return Convert.ToSingle(v._value);
+		}
+
+		public static explicit operator bool(SaveValue v)
+		{
+			return (bool)v._value;
+		}
 	}
 }

@@ -41,7 +41,6 @@ namespace UnityEngine
 	{
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
 	}
 
 	public static class AudioListener

@@ -29,7 +29,6 @@ namespace UnityEngine
 		}
 
 		public static string loadedLevelName { get { return levelName; } }
-		public static int loadedLevel { get { return level; } }
 		public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
 
 		public static string persistentDataPath
