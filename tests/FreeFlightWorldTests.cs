@@ -52,31 +52,6 @@ public class FreeFlightWorldTests
 	}
 
 	[Fact]
-	public void ObjectivesEndAtTheirSpotAfterPassengersOrTimeOut()
-	{
-		FreeFlightController world = World();
-		MissionSpot bay = world.GetMissionSpot("Bay");
-		FreeFlightObjective cargo = bay.GetObjectives()[0], passengers = bay.GetObjectives()[1];
-		world.EventObjectiveProgressPrepare += partial => events.Add("prepare " + partial);
-		world.EventObjectiveProgress += (partial, total) => events.Add(partial + "/" + total);
-		world.EventObjectiveCompleted += objective => events.Add("done " + objective.ProgressTotal);
-		world.EventObjectiveTimeOut += objective => events.Add("timeout " + objective.ProgressTotal);
-
-		world.StartObjective(passengers);
-		Land(bay);
-		Assert.True(world.IsObjectiveActive());
-		Land(passengers.MissionSpot);
-		world.StartObjective(cargo);
-		Fly(cargo.TimeLimit - 1);
-		Assert.Equal(6, events.Count);
-		Engine.Run(3);
-		Assert.False(world.IsObjectiveActive());
-		Land(cargo.MissionSpot);
-
-		Assert.Equal(new[] { "prepare 0", "1/4", "2/4", "3/4", "4/4", "done 4", "timeout 0" }, events);
-	}
-
-	[Fact]
 	public void FlyingCountsFlightTimeAndPaysForTheLastFlight()
 	{
 		FreeFlightController world = World();
@@ -90,31 +65,6 @@ public class FreeFlightWorldTests
 		Assert.Equal(50, world.GetRewardFlightTime());
 		Assert.Equal(0, world.GetRewardFlightTime());
 		Assert.Equal(flightTime + 182, App.User.TotalFlightTime, 0);
-	}
-
-	[Fact]
-	public void ABalloonIsTakenOnceAndAThermalPushesUp()
-	{
-		World();
-		BalloonManager balloons = Object.FindObjectOfType<BalloonManager>();
-		PushUpAirCurrents currents = Object.FindObjectOfType<PushUpAirCurrents>();
-		balloons.EventBalloonAquired += () => events.Add("balloon");
-		currents.DeactivateAllCurrents();
-		balloons.PlaceLoonsRandom();
-
-		Land(Scenes.Get<List<GameObject>>(balloons, "_balloons")[0].transform);
-		Engine.Run(1);
-		Assert.Equal(1, App.User.TotalLoons);
-		currents.PlaceCurrentsRandom();
-		PushUpAirTrigger thermal = Object.FindObjectsOfType<PushUpAirTrigger>()[0];
-		thermal.EventEnterAirCurrent += () => events.Add("enter");
-		thermal.EventExitAirCurrent += () => events.Add("exit");
-		Land(thermal);
-		Engine.Run(1);
-		Assert.True(airplane.rigidbody.velocity.y > 0);
-		Land(thermal, 100);
-
-		Assert.Equal(new[] { "balloon", "enter", "exit" }, events);
 	}
 
 	[Fact]

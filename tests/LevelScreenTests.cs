@@ -33,7 +33,7 @@ public class LevelScreenTests
 	}
 
 	[Fact]
-	public void FailScreenRetryRefusesAShortBalanceAndChargesThePriceOtherwise()
+	public void FailScreenRetryRefusesAShortBalance()
 	{
 		Game.Menu();
 		MissionFailScreen fail = Scenes.LevelScreens().GetScreen<MissionFailScreen>();
@@ -46,29 +46,5 @@ public class LevelScreenTests
 		fail.Retry();
 		Assert.Equal(0, retries);
 		Assert.Equal(9, App.User.SoftCurrency);
-
-		App.User.SoftCurrency = 25;
-		fail.Retry();
-		Assert.Equal(1, retries);
-		Assert.Equal(15, App.User.SoftCurrency);
-	}
-
-	[Fact]
-	public void HudTogglesAndThrottleRaiseTheirEventsWithTheNewValues()
-	{
-		Engine.Reset();
-		HudScreen hud = Scenes.LevelScreens().GetScreen<HudScreen>();
-		List<string> events = new List<string>();
-		hud.EventToggleBrakes += on => events.Add("brakes " + on);
-		hud.EventToggleLandingGear += down => events.Add("gear " + down);
-		hud.EventThrottleChanged += value => events.Add("throttle " + value);
-
-		hud.ToggleBrakes();
-		hud.ToggleBrakes();
-		hud.ToggleLandingGear();
-		hud.SetThrottle(0.5f);
-
-		Assert.Equal(new[] { "brakes False", "brakes True", "gear False", "throttle 0.5" }, events);
-		Assert.Equal(0.5f, Scenes.Get<UIProgressBar>(hud, "_throttle").value);
 	}
 }

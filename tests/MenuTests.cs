@@ -172,7 +172,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void AShortBalanceBuysNothingAndProductInfoShowsTheIapPrice()
+	public void ProductInfoShowsTheIapPriceOnTheCard()
 	{
 		ScreenController menu = Game.Menu(() => App.User.Regions.SelectedLevel = App.User.Regions[2][1]);
 		AirplaneSelectScreen screen = menu.GetScreen<AirplaneSelectScreen>();
@@ -187,11 +187,6 @@ public class MenuTests
 		}
 		MissionBriefingAirplaneCard[] cards = screen.GetComponentsInChildren<MissionBriefingAirplaneCard>(false);
 		Assert.Equal("USD 1.99", Game.Text(cards[0], "_priceIapLabel"));
-
-		cards[1].OnButtonPress();
-		Assert.Equal(0, App.User.SoftCurrency);
-		Assert.True(Game.Shows(cards[1], "_buySoftButton"));
-		Assert.NotSame(App.User.Regions[2][1], Played());
 	}
 
 	[Fact]

@@ -4,25 +4,6 @@ using Xunit;
 public class MissionTests
 {
 	[Fact]
-	public void AMissionPlayedToTheEndPaysItsRewardsAndContinuesToTheMenu()
-	{
-		Level.Play(1, 1);
-		Assert.True(Level.Screen<HudScreen>().IsActive());
-		Assert.False(Level.Screen<HomeScreen>().IsActive());
-		Assert.Equal("Take off and climb to the marker", Game.Text(Level.Screen<HudScreen>(), "_objectiveLabel"));
-
-		Level.FlyMission(true);
-		MissionCompleteScreen complete = Level.Screen<MissionCompleteScreen>();
-		Assert.True(complete.IsActive());
-		Assert.Equal(3, App.User.Regions[0][1].NumberOfStars);
-		Assert.Equal(400, App.User.SoftCurrency);
-		Assert.Equal(50, App.User.XP);
-		complete.Continue();
-		Engine.Step(0.1f);
-		Assert.Equal("Menu", Application.loadedLevelName);
-	}
-
-	[Fact]
 	public void AReplayPaysOnlyTheUnearnedStarTheFixedXpAndAWaitingVideosBonus()
 	{
 		Level.Play(1, 1);

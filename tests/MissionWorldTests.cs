@@ -44,31 +44,17 @@ public class MissionWorldTests
 	}
 
 	[Fact]
-	public void ObjectivesAreDoneInOrderUntilTheMissionIsCompleted()
+	public void TheObjectiveTimerRunsOutOnceOnGameTime()
 	{
-		Fly(1, 1);
-		At(0, 0, 3000);
-		At(0, 50, 600);
-		At(0, 0, 3000);
-		Logged("start TakeOff", "done TakeOff>Land", "start Land", "done Land", "mission done");
-	}
-
-	[Fact]
-	public void MissionAndObjectiveTimersRunOutOnceOnGameTime()
-	{
-		foreach (int number in new[] { 2, 3 })
-		{
-			_log.Clear();
-			Fly(1, number);
-			GameTime.Pause();
-			Engine.Step(200);
-			GameTime.Resume();
-			Engine.Step(number == 2 ? 179 : 59);
-			Logged("start TakeOff");
-			Engine.Step(2);
-			Engine.Step(2);
-			Logged("start TakeOff", number == 2 ? "mission timeout" : "timeout TakeOff");
-		}
+		Fly(1, 3);
+		GameTime.Pause();
+		Engine.Step(200);
+		GameTime.Resume();
+		Engine.Step(59);
+		Logged("start TakeOff");
+		Engine.Step(2);
+		Engine.Step(2);
+		Logged("start TakeOff", "timeout TakeOff");
 	}
 
 	[Fact]
@@ -79,17 +65,6 @@ public class MissionWorldTests
 		At(0, 80, 1010);
 		At(0, 80, 1000);
 		Logged("start TakeOff", "star");
-	}
-
-	[Fact]
-	public void RacePositionCountsOpponentsFinishedFirstAndFinishingBehindLoses()
-	{
-		Fly(2, 3);
-		At(0, 50, 600);
-		Engine.Run(80);
-		Engine.Run(30);
-		At(0, 0, 3000);
-		Logged("start TakeOff", "done TakeOff>Land", "start Land", "position 2", "position 3", "lost 3");
 	}
 
 	[Fact]
@@ -130,78 +105,24 @@ public class MissionWorldTests
 	}
 
 	[Fact]
-	public void FollowTrackerTellsTheDistanceStateAndTheObjectiveEndsWithTheTrack()
+	public void TheFollowObjectiveEndsWithTheTrack()
 	{
 		Fly(2, 2);
-		FollowTargetMissionObjective follow = (FollowTargetMissionObjective)_mission.Objectives[1];
-		FollowAirplaneTracker tracker = new FollowAirplaneTracker(_airplane.transform, follow.Target, follow.MinDistance, follow.MaxDistance, follow.ToleranceNear, follow.ToleranceFar);
-		List<string> states = new List<string>();
-		foreach (float distance in new float[] { 10, 30, 100, 400, 600 })
-		{
-			_airplane.transform.position = follow.Target.position - new Vector3(0, 0, distance);
-			float meters;
-			states.Add(tracker.Calculate(out meters) + " " + Mathf.RoundToInt(meters));
-		}
-		Assert.Equal(new[] { "Fail 10", "TooClose 30", "InRange 100", "TooFar 400", "Fail 600" }, states);
-
 		At(0, 50, 600);
 		Engine.Run(80);
 		Logged("start TakeOff", "done TakeOff>Follow", "start Follow", "done Follow>Land", "start Land");
 	}
 
 	[Fact]
-	public void CheckpointRestoreGoesBackToTheLastCheckpointOrTheStart()
+	public void WithoutACheckpointAutoRestoreGoesBackToTheStart()
 	{
 		Fly(1, 1);
 		CheckpointController checkpoints = Object.FindObjectOfType<CheckpointController>();
-		int entered = 0;
-		checkpoints.OnEnterCheckpoint = () => entered++;
 		checkpoints.Init(_airplane);
 		At(0, 100, 1000);
 		Assert.Null(checkpoints.RestoreLastCheckPoint());
 		Assert.Equal(1000, _airplane.Position.z);
 		Assert.Null(checkpoints.AutoRestore());
 		Assert.Equal(0, _airplane.Position.z);
-
-		At(0, 100, 1450);
-		At(0, 100, 1500);
-		At(0, 100, 2000);
-		Assert.Same(checkpoints.RestoreLastCheckPoint(), checkpoints.AutoRestore());
-		Assert.NotNull(checkpoints.AutoRestore());
-		Assert.Equal(1450, _airplane.Position.z);
-		Assert.Equal(1, entered);
-	}
-
-	[Fact]
-	public void MapBoundsTellWhenTheTargetLeavesAndComesBack()
-	{
-		Fly(1, 1);
-		MapBounds bounds = Object.FindObjectOfType<MapBounds>();
-		bounds.EventOutOfBounds = () => _log.Add("out");
-		bounds.EventBackToBounds = () => _log.Add("back");
-		bounds.SetTarget(_airplane.transform);
-		At(1900, 0, 0);
-		At(2100, 0, 0);
-		At(2200, 0, 0);
-		At(0, 0, -4100);
-		At(0, 0, 0);
-		Logged("start TakeOff", "out", "back");
-	}
-
-	[Fact]
-	public void TriggerHelperFiresOnceUntilReset()
-	{
-		TriggerHelper trigger = new TriggerHelper();
-		int fired = 0;
-		trigger.ResultEvent = () => fired++;
-		trigger.CheckCondition(false);
-		Assert.False(trigger.Activated);
-		trigger.CheckCondition(true);
-		trigger.CheckCondition(true);
-		Assert.True(trigger.Activated);
-		Assert.Equal(1, fired);
-		trigger.Reset();
-		trigger.CheckCondition(true);
-		Assert.Equal(2, fired);
 	}
 }

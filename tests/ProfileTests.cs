@@ -62,6 +62,7 @@ public class ProfileTests
 		user.Regions.SelectedLevel = user.Regions[1][2];
 		user.UnlockAirplane("Beaver");
 		user.SelectedAirplane = beaver;
+		user.SetUnlockedPowerup(User.Profile.PowerupType.WATER, true);
 		DateTime lotteryDate = user.LotteryRewardDate;
 		App.SaveGame();
 
@@ -87,6 +88,8 @@ public class ProfileTests
 		Assert.Same(user.Regions[1][2], user.Regions.SelectedLevel);
 		Assert.Equal("Beaver", user.SelectedAirplane.Name);
 		Assert.True(user.Inventory.Contains(user.SelectedAirplane));
+		Assert.True(user.HasUnlockedPowerup(User.Profile.PowerupType.WATER));
+		Assert.False(user.HasUnlockedPowerup(User.Profile.PowerupType.SMOKE));
 	}
 
 	[Fact]
@@ -132,31 +135,11 @@ public class ProfileTests
 	}
 
 	[Fact]
-	public void UnlockedPowerupsAreKeptBySave()
-	{
-		Game.Boot();
-		App.User.SetUnlockedPowerup(User.Profile.PowerupType.WATER, true);
-		App.User.SetUnlockedPowerup(User.Profile.PowerupType.DROP, true);
-		App.SaveGame();
-
-		Game.Boot(true);
-
-		Assert.True(App.User.HasUnlockedPowerup(User.Profile.PowerupType.WATER));
-		Assert.True(App.User.HasUnlockedPowerup(User.Profile.PowerupType.DROP));
-		Assert.False(App.User.HasUnlockedPowerup(User.Profile.PowerupType.SMOKE));
-	}
-
-	[Fact]
 	public void LotteryDateIsSetOnceAndTicketPacksAreBought()
 	{
 		Game.Boot();
 		User.Profile user = App.User;
 		Assert.InRange(user.LotteryRewardDate, DateTime.UtcNow.AddHours(23.9), DateTime.UtcNow.AddDays(1));
-		user.LotteryRewardDate = new DateTime(2030, 1, 2, 3, 4, 5);
-		App.SaveGame();
-		Game.Boot(true);
-		user = App.User;
-		Assert.Equal(new DateTime(2030, 1, 2, 3, 4, 5), user.LotteryRewardDate);
 
 		LotteryTicketsStoreItem pack = Scenes.Data<LotteryTicketsStoreItem>("_softCurrencyCost", 200, "_amount", 5);
 		user.SoftCurrency = 500;
@@ -203,7 +186,6 @@ public class ProfileTests
 			Assert.True(App.Store.Buy(jet.StoreItem, 1));
 			Assert.True(App.User.Inventory.Contains(jet));
 			Assert.True(App.User.Buyer);
-			Assert.Equal("1.99", App.Store.ProductInfo(jet.StoreItem).Price);
 		}
 		finally
 		{

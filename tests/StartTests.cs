@@ -21,5 +21,6 @@ public class StartTests
 		Assert.Contains("Airplane2/_buySoftButton/_priceSoftLabel: 1500", output);
 		Assert.Contains("_noticeLabel: Mission completed! +200 coins +20 XP", output);
 		Assert.Contains("[Analytics] ExitFreeFlight", output);
+		Assert.Contains("Coins 700, XP 75", output);
 	}
 }
