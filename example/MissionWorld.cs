@@ -6,7 +6,7 @@ public static partial class Scenes
 	/// <summary>
 	/// The camera, a mission with its spawner, bounds, checkpoint, star and objectives: take off, what it asks,
 	/// land. 1-1 plain; 1-2 timed; 1-3 timed take-off, altitude cap; 2-1 drop; 2-2 follow AI;
-	/// 2-3 race 2 AIs; 3-1 wing walk; 3-2 crosswind, turbulence, loud wind, rain; 3-3 in-flight start.
+	/// 2-3 race 2 AIs; 3-1 wing walk; 3-2 crosswind, turbulence, loud wind, rain, in-flight start; 3-3 in-flight start.
 	/// </summary>
 	public static MissionController MissionWorld(int region, int number)
 	{
@@ -31,9 +31,9 @@ public static partial class Scenes
 		if (mission == 7)
 			Set(m, "_maxWingAngle", 30.0f);
 		if (mission == 8)
-			Set(m, "_crosswind", Set(Child<CrosswindInfo>(m, "Crosswind"), "_direction", Node(m, "Wind").transform, "_intensity", 0.5f),
-				"_turbulence", Set(Child<TurbulenceInfo>(m, "Turbulence"), "_intensity", 1.0f), "_loudWindSound", true).gameObject.AddComponent<Rain>();
-		if (mission == 9)
+			Child<Rain>(Set(m, "_crosswind", Set(Child<CrosswindInfo>(m, "Crosswind"), "_direction", Node(m, "Wind").transform, "_intensity", 0.5f),
+				"_turbulence", Set(Child<TurbulenceInfo>(m, "Turbulence"), "_intensity", 1.0f), "_loudWindSound", true), "Rain");
+		if (mission >= 8)
 			Set(m, "_airplaneStart", Set(Child<AirplaneStart>(m, "Start"), "_airplaneSnapshot",
 				Set(new AirplaneSnapshot(), "_position", V(0, 150, -200), "_rotation", Quaternion.identity, "_speed", 90.0f, "_state", global::Airplane.State.Flying)));
 		objectives.Add(Objective<MissionObjective>(m, "Land", V(0, 0, 3000), 100));

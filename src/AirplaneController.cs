@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Passes the player's input on to the airplane, unless paused.
+/// Passes the player's input on to the airplane, unless paused: the device's tilt, less the calibration,
+/// steers its elevator and ailerons.
 /// </summary>
 public class AirplaneController : MonoBehaviour
 {
@@ -74,6 +75,15 @@ public class AirplaneController : MonoBehaviour
 	public void Calibrate()
 	{
 		_calibration = Input.acceleration;
+	}
+
+	private void Update()
+	{
+		if (_paused)
+			return;
+		Vector3 tilt = Input.acceleration - _calibration;
+		_airplane.Elevator = _airplane.ElevatorEnabled ? tilt.y : 0.0f;
+		_airplane.Aileron = _airplane.AileronEnabled ? tilt.x : 0.0f;
 	}
 
 	public void Pause()

@@ -44,6 +44,7 @@ public class HudScreen : UIScreen
 	private float _radarScale;
 	private float _maxWingAngle;
 	private List<Transform> _radarObjectives;
+	private List<VisibleOnRadar> _radar;
 
 	public System.Action<float> EventThrottleChanged;
 	public System.Action<bool> EventToggleEngines;
@@ -59,6 +60,7 @@ public class HudScreen : UIScreen
 	public void Setup(List<MissionObjective> objectives, List<VisibleOnRadar> radar, float radarViewScale)
 	{
 		_radarScale = radarViewScale;
+		_radar = radar;
 		_radarObjectives = objectives == null ? new List<Transform>() : objectives.ConvertAll(o => o.transform);
 	}
 
@@ -129,7 +131,11 @@ public class HudScreen : UIScreen
 	{
 		_radarPlayer.transform.localPosition = new Vector3(position.x, position.y, 0) * _radarScale;
 		_radarPlayer.transform.rotation = Quaternion.Euler(0, 0, -headingDegrees);
-		_radarObjectivesLabel.text = _radarObjectives.Count.ToString();
+		List<Transform> shown = new List<Transform>(_radarObjectives);
+		foreach (VisibleOnRadar element in _radar)
+			if (element.enabled && !shown.Contains(element.transform))
+				shown.Add(element.transform);
+		_radarObjectivesLabel.text = shown.Count.ToString();
 	}
 
 	public void AddFreeFlightObjective(FreeFlightObjective objective)

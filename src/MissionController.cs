@@ -39,6 +39,7 @@ public class MissionController : MonoBehaviour
 	private MissionObjective _objective;
 	private int _racePosition = 1;
 	private bool _fellOff;
+	private bool _lostRace;
 
 	public List<MissionObjective> Objectives { get { return _objectives; } }
 	public float MaxAllowedAltitude { get { return _maxAllowedAltitude; } }
@@ -67,7 +68,7 @@ public class MissionController : MonoBehaviour
 	public void StartMission()
 	{
 		RemaningTime = _missionTime;
-		Begin(0);
+		_index = -1;
 	}
 
 	public MissionObjective GetFirstObjective()
@@ -91,6 +92,8 @@ public class MissionController : MonoBehaviour
 
 	private void Update()
 	{
+		if (_index < 0)
+			Begin(0);
 		if (_objective == null)
 			return;
 		MissionObjective objective = _objective;
@@ -133,15 +136,19 @@ public class MissionController : MonoBehaviour
 		_fellOff = fellOff;
 
 		if (!objective.Check(_airplane))
+		{
+			_lostRace = false;
 			return;
-		_objective = null;
+		}
 		MissionObjective next = objective == GetLastObjective() ? null : _objectives[_index + 1];
 		if (next == null && _racePosition > 1)
 		{
-			if (EventObjectiveFailRace != null)
+			if (!_lostRace && EventObjectiveFailRace != null)
 				EventObjectiveFailRace(_racePosition);
+			_lostRace = true;
 			return;
 		}
+		_objective = null;
 		if (EventObjectiveCompleted != null)
 			EventObjectiveCompleted(objective, next);
 		if (next != null)

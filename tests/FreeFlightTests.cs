@@ -28,8 +28,10 @@ public class FreeFlightTests
 		FreeFlightObjective objective = spot.GetObjectives()[1];
 		Level.Screen<FreeFlightMissionScreen>().Select(1);
 		Assert.Equal("0/4", Game.Text(hud, "_passengerLabel"));
+		Engine.Step(0.1f);
+		Assert.Equal("1", Game.Text(hud, "_radarObjectivesLabel"));
 		LandAt(objective.MissionSpot);
-		Assert.Equal("Mission completed! +200 coins +20 XP", Game.Text(hud, "_noticeLabel"));
+		Assert.Equal("+2", Game.Text(hud, "_noticeLabel"));
 		Assert.InRange(App.User.SoftCurrency, 200 + 100, 310);
 		Assert.Equal(110, App.User.XP);
 		Assert.True(Object.FindObjectOfType<LevelUpPopup>() != null && Level.Airplane.Paused);
@@ -40,7 +42,7 @@ public class FreeFlightTests
 		LandAt(spot);
 		Level.Screen<FreeFlightMissionScreen>().Select(0);
 		Engine.Run(121.0f);
-		Assert.Equal("0", Game.Text(hud, "_radarObjectivesLabel"));
+		Assert.Equal("4", Game.Text(hud, "_radarObjectivesLabel"));
 		Assert.False(Object.FindObjectOfType<FreeFlightController>().IsObjectiveActive());
 	}
 

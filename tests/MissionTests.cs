@@ -65,6 +65,8 @@ public class MissionTests
 		Engine.Run(7.0f);
 		Assert.Equal("You flew too high", Level.FailCause());
 		Level.Play(1, 3);
+		Assert.StartsWith("0:5", Game.Text(Level.Screen<HudScreen>(), "_targetTimeLabel"));
+		Assert.True(Game.Shows(Level.Screen<HudScreen>(), "_targetTimeLabel"));
 		Engine.Run(58.0f);
 		Assert.Equal("You ran out of time", Level.FailCause());
 		Level.Play(1, 2);
@@ -74,18 +76,31 @@ public class MissionTests
 	}
 
 	[Theory]
-	[InlineData(2, 3, "You finished 3rd")]
 	[InlineData(3, 1, "The wing walker fell")]
 	[InlineData(2, 2, "You lost your target")]
-	public void ARaceLostAFallenWingWalkerAndALostTargetFail(int region, int number, string cause)
+	public void AFallenWingWalkerAndALostTargetFail(int region, int number, string cause)
 	{
 		Level.Play(region, number);
 		Level.Fly(Airplane.State.Takeoff, 0, 50, 600, 80);
 		Level.Airplane.transform.rotation = Quaternion.Euler(0, 0, 45);
 		Engine.Run(110.0f);
-		if (number == 3)
-			Level.Fly(Airplane.State.Landed, 0, 0, 3000, 0);
 		Assert.Equal(cause, Level.FailCause());
+	}
+
+	[Fact]
+	public void ALostRaceFailsWithThePlaceAgainAfterARetry()
+	{
+		Level.Play(2, 3, () => App.User.SoftCurrency = 100);
+		Level.Fly(Airplane.State.Takeoff, 0, 50, 600, 80);
+		Level.Fly(Airplane.State.Flying, 0, 100, 1500);
+		Engine.Run(110.0f);
+		Level.Fly(Airplane.State.Landed, 0, 0, 3000, 0);
+		Assert.Equal("You finished 3rd", Level.FailCause());
+		Level.Screen<MissionFailScreen>().Retry();
+		Assert.Equal(new Vector3(0, 100, 1500), Level.Airplane.Position);
+		Level.Fly(Airplane.State.Flying, 0, 100, 2000);
+		Level.Fly(Airplane.State.Landed, 0, 0, 3000, 0);
+		Assert.Equal("You finished 3rd", Level.FailCause());
 	}
 
 	[Fact]
@@ -137,7 +152,14 @@ public class MissionTests
 		Assert.Equal(0, AudioListener.volume);
 		pause.Simulation();
 		Assert.NotNull(Level.Airplane.GetComponent<SimulationAirplaneController>());
+		Input.acceleration = new Vector3(0.2f, 0.3f, -1.0f);
+		pause.Calibrate();
 		pause.Resume();
+		Engine.Step(0.1f);
+		Assert.Equal(0, Level.Airplane.Aileron);
+		Input.acceleration = new Vector3(0.4f, 0.3f, -1.0f);
+		Engine.Step(0.1f);
+		Assert.Equal(0.2f, Level.Airplane.Aileron, 3);
 		Assert.True(!pause.IsActive() && hud.IsActive() && !Level.Airplane.Paused);
 		Assert.Equal(1, AudioListener.volume);
 		Engine.Broadcast("OnApplicationPause", false);
@@ -200,7 +222,7 @@ public class MissionTests
 	}
 
 	[Fact]
-	public void TurbulenceShakesTheModelAtAltitudeAndCrosswindPushesNearItsMarkerUntilPaused()
+	public void TheWeatherMissionShakesByAltitudePushesNearItsMarkerUntilPausedAndCompletes()
 	{
 		Level.Play(3, 2);
 		Airplane airplane = Level.Airplane;
@@ -215,8 +237,18 @@ public class MissionTests
 		Engine.Run(1.0f);
 		Assert.Equal(Vector3.zero, airplane.rigidbody.velocity);
 		Level.Screen<PauseScreen>().Resume();
+		Level.Fly(Airplane.State.Flying, 3500, 100, 0);
+		Assert.True(Object.FindObjectOfType<WarningOutOfBounds>() != null);
+		airplane.rigidbody.velocity = Vector3.zero;
 		Engine.Run(1.0f);
+		Assert.Equal(Vector3.zero, airplane.rigidbody.velocity);
+		Level.Fly(Airplane.State.Flying, 0, 100, 0);
 		Assert.NotEqual(Vector3.zero, airplane.rigidbody.velocity);
+		Level.Fly(Airplane.State.Flying, 0, 50, 600);
+		Level.Fly(Airplane.State.Landed, 0, 0, 3000, 0);
+		Engine.Run(3.0f);
+		Assert.True(Level.Screen<MissionCompleteScreen>().IsActive());
+		Assert.Equal(900, App.User.SoftCurrency);
 	}
 
 	[Fact]
@@ -232,6 +264,9 @@ public class MissionTests
 		Level.Fly(Airplane.State.Takeoff, 0, 10, 100, 80);
 		Assert.False(TipSystemManager.IsTipShowing("Accelerate"));
 		Assert.True(airplane.ElevatorEnabled && !airplane.SteerEnabled);
+		Input.acceleration = new Vector3(0.2f, 0.3f, -1.0f);
+		Engine.Step(0.1f);
+		Assert.Equal(new[] { 0.3f, 0.0f }, new[] { airplane.Elevator, airplane.Aileron });
 		Level.Fly(Airplane.State.Flying, 0, 50, 300);
 		Assert.True(airplane.SteerEnabled);
 	}

@@ -40,6 +40,8 @@ public class Airplane : MonoBehaviour
 
 	public float Throttle { get; set; }
 	public float Rudder { get; set; }
+	public float Elevator { get; set; }
+	public float Aileron { get; set; }
 	public bool EnginesOn { get; set; }
 	public bool BrakesEnabled { get; set; }
 	/// <summary>

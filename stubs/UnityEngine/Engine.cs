@@ -100,6 +100,7 @@ namespace UnityEngine
 				inGui = false;
 				clicked = false;
 				keys.Clear();
+			Input.acceleration = Vector3.zero;
 			}
 		}
 

@@ -296,6 +296,11 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
+			if (!gameObject.activeInHierarchy)
+			{
+				Debug.LogError("Coroutine couldn't be started because the game object '" + gameObject.name + "' is inactive!");
+				return null;
+			}
 			Coroutine c = new Coroutine(this, routine);
 			Engine.routines.Add(c);
 			c.Next();

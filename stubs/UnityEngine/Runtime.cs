@@ -140,8 +140,8 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		// The device lies level.
-		public static Vector3 acceleration { get { return Vector3.zero; } }
+		// The device's tilt, as the host sets it; level at first.
+		public static Vector3 acceleration { get; set; }
 
 		public static bool GetKeyDown(KeyCode key)
 		{
