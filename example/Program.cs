@@ -26,8 +26,17 @@ public static class Program
 		Print(menu.GetScreen<ModeSelectScreen>());
 
 		Console.WriteLine("> select " + missions[0].MissionData.Name);
+		MissionBriefingController briefing = menu.GetScreen<MissionBriefingController>();
 		missions[0].gameObject.SendMessage("OnClick");
 		Engine.Run(0.5f);
+		if (briefing && briefing.IsActive())
+		{
+			Print(briefing);
+			Console.WriteLine("> accept and fly the first airplane");
+			briefing.Accpet();
+			menu.GetComponentsInChildren<MissionBriefingAirplaneCard>(false)[0].OnButtonPress();
+			Engine.Run(0.5f);
+		}
 		FlyMission();
 
 		menu = GameObject.FindObjectOfType<ScreenController>();
@@ -100,6 +109,12 @@ public static class Program
 		Fly(airplane, Airplane.State.Takeoff, spot.transform.position + new Vector3(0, 50, 0), 80);
 		Fly(airplane, Airplane.State.Flying, destination.transform.position + new Vector3(0, 200, 0), 120);
 		Fly(airplane, Airplane.State.Landed, destination.transform.position, 0);
+		if (GameObject.FindObjectOfType<LevelUpPopup>() != null)
+		{
+			Console.WriteLine("> level " + App.User.Level + ": close the level-up popup");
+			GameObject.FindObjectOfType<LevelUpPopup>().Close();
+			Engine.Run(1.0f);
+		}
 		Print(hud);
 		GameObject balloon = Scenes.Get<List<GameObject>>(GameObject.FindObjectOfType<BalloonManager>(), "_balloons")[0];
 		Console.WriteLine("> fly through a balloon");

@@ -12,6 +12,11 @@ public class Ads : MonoBehaviour
 	public abstract class Video : MonoBehaviour
 	{
 		public abstract bool IsReady { get; }
+
+		/// <summary>
+		/// Shows the video; watched is called once it has been watched to the end.
+		/// </summary>
+		public abstract void Show(System.Action watched);
 	}
 
 	[SerializeField] private List<Video> _videos;

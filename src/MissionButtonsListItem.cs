@@ -56,10 +56,8 @@ public class MissionButtonsListItem : MonoBehaviour
 		
 		if(_freeFlightLockedGroup != null)
 		{
-			// Only hours and minutes are shown, and Hours wraps at 24, e.g. 90000 seconds shows 1
-			// hour 0 minutes.
 			TimeSpan time = TimeSpan.FromSeconds(App.User.TotalFlightTime);
-			_freeFlightFlightTimeLabel.text = string.Format(Localization.Get("MissionSelectFreeFlightTotalTime"), time.Hours, time.Minutes);
+			_freeFlightFlightTimeLabel.text = string.Format(Localization.Get("MissionSelectFreeFlightTotalTime"), (int)time.TotalHours, time.Minutes);
 			// The free-flight lock shows only for an unlocked region where the user still lacks
 			// enough stars.
 			_freeFlightLockedGroup.SetActive(App.User.TotalStars() < _region.FreeFlight.StarsNeeded && region.IsUnlocked);

@@ -10,7 +10,18 @@ public class StoreItem : ScriptableObject
 	[SerializeField] private ItemData _item;
 
 	public string IapId { get { return _iapId; } }
-	public int SoftCurrencyCost { get { return _softCurrencyCost; } }
+
+	/// <summary>
+	/// Less the discount while the item is on offer.
+	/// </summary>
+	public int SoftCurrencyCost
+	{
+		get
+		{
+			Offer offer = App.Offers.OffersList.Find(x => x.Item == _item);
+			return offer ? Mathf.RoundToInt(_softCurrencyCost * (1.0f - offer.SoftCurrencyDiscount)) : _softCurrencyCost;
+		}
+	}
 
 	public virtual bool Apply(int quantity)
 	{

@@ -4,7 +4,8 @@
 public class StoreService
 {
 	/// <summary>
-	/// Refuses a soft-currency item the balance can't pay and an in-app purchase billing doesn't complete.
+	/// Refuses a soft-currency item the balance can't pay and an in-app purchase billing doesn't complete;
+	/// a completed purchase is saved.
 	/// </summary>
 	public bool Buy(StoreItem item, int quantity)
 	{
@@ -21,7 +22,9 @@ public class StoreService
 				return false;
 			App.User.SoftCurrency -= cost;
 		}
-		return item.Apply(quantity);
+		bool applied = item.Apply(quantity);
+		App.SaveGame();
+		return applied;
 	}
 
 	/// <summary>

@@ -47,7 +47,7 @@ public class MenuTests
 		Assert.Equal("6 stars needed", Game.Text(items[1], "_starsNeededlabel"));
 		Assert.Equal("Complete Mountains to unlock", Game.Text(items[2], "_starsNeededlabel"));
 		Assert.True(Game.Shows(items[0], "_freeFlightLockedGroup"));
-		Assert.Equal("Total flight time 1h 1m", Game.Text(items[0], "_freeFlightFlightTimeLabel"));
+		Assert.Equal("Total flight time 25h 1m", Game.Text(items[0], "_freeFlightFlightTimeLabel"));
 		Assert.Equal("3", Game.Text(items[0], "_freeFlightStarsNeededLabel"));
 		Assert.False(Game.Shows(items[1], "_freeFlightLockedGroup"));
 	}
@@ -109,6 +109,14 @@ public class MenuTests
 		PlayerPrefs.SetInt("AppRaterAskedForRating", 1);
 		briefing.Setup(mission);
 		Assert.True(Game.Shows(briefing, "_videoRewardsTab"));
+		VideoPlayer tab = Scenes.Get<GameObject>(briefing, "_videoRewardsTab").GetComponent<VideoPlayer>();
+		Assert.Equal("IcoVideoAd", Scenes.Get<UISprite>(tab, "_icon").spriteName);
+		VideoReady(1, false);
+		tab.gameObject.SendMessage("OnClick");
+		Assert.False(App.User.VideoRewardAvailable);
+		VideoReady(1, true);
+		tab.gameObject.SendMessage("OnClick");
+		Assert.True(App.User.VideoRewardAvailable);
 
 		briefing.Accpet();
 		Assert.False(briefing.IsActive());
@@ -155,13 +163,13 @@ public class MenuTests
 		Assert.False(Game.Shows(cards[1], "_recomendedGroup"));
 		Assert.True(Game.Shows(cards[0], "_buyIapButton"));
 		Assert.Equal("Get it", Game.Text(cards[0], "_priceIapLabel"));
-		Assert.Equal("1500", Game.Text(cards[1], "_priceSoftLabel"));
+		Assert.Equal("1125", Game.Text(cards[1], "_priceSoftLabel"));
 		Assert.Equal("25%", Game.Text(cards[1], "_offerPercentage"));
 
 		cards[0].OnButtonPress();
 		Assert.False(App.User.Inventory.Contains(App.User.Regions[2].Levels[1].MissionAirplanes[0]));
 		cards[1].OnButtonPress();
-		Assert.Equal(500, App.User.SoftCurrency);
+		Assert.Equal(875, App.User.SoftCurrency);
 		Assert.True(Game.Shows(cards[1], "_flyButton"));
 		Assert.False(Game.Shows(cards[1], "_offer"));
 
@@ -169,6 +177,10 @@ public class MenuTests
 		Assert.Equal("Beaver", App.User.SelectedAirplane.Name);
 		Assert.Same(App.User.Regions[2][1], App.LastPlayedLevel.Level);
 		Assert.Same(App.User.Regions[2], App.User.Regions.Selected);
+
+		Game.Boot(true);
+		Assert.Equal(875, App.User.SoftCurrency);
+		Assert.True(App.User.Inventory.Contains(App.User.Inventory.GetItemsData<AirplaneData>().ElementAt(1)));
 	}
 
 	[Fact]

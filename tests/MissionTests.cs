@@ -14,6 +14,8 @@ public class MissionTests
 		Engine.Run(4.0f);
 		Level.FlyMission(true);
 		Assert.Equal(300 + 200 + 100, App.User.SoftCurrency);
+		Engine.Run(10.0f);
+		Assert.Equal("100", Game.Text(Scenes.Get<AnimatedNumericalText>(Level.Screen<MissionCompleteScreen>(), "_videoRewardLabel"), "_label"));
 		Assert.Equal(60, App.User.XP);
 		Assert.False(App.User.VideoRewardAvailable);
 	}

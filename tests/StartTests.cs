@@ -4,7 +4,7 @@ using Xunit;
 public class StartTests
 {
 	[Fact]
-	public void TheStartPlaysASessionAndPrintsTheScreens()
+	public void TheStartPlaysASessionAndPrintsTheScreensAndRunsAgainOnItsSave()
 	{
 		Engine.Reset();
 		PlayerPrefs.DeleteAll();
@@ -18,9 +18,17 @@ public class StartTests
 		Assert.Contains("_locationLabel: Coast", output);
 		Assert.Contains("_reward/_label: 400", output);
 		Assert.Contains("_titleLabel: Coast Delivery", output);
-		Assert.Contains("Airplane2/_buySoftButton/_priceSoftLabel: 1500", output);
+		Assert.Contains("Airplane2/_buySoftButton/_priceSoftLabel: 1125", output);
+		Assert.DoesNotContain("_videoRewardLabel", output);
 		Assert.Contains("_noticeLabel: Mission completed! +200 coins +20 XP", output);
 		Assert.Contains("[Analytics] ExitFreeFlight", output);
 		Assert.Contains("Coins 700, XP 75", output);
+
+		Engine.Reset();
+		output = Game.Output(Program.Main);
+		Assert.Contains("> accept and fly the first airplane", output);
+		Assert.Contains("_reward/_label: 100", output);
+		Assert.Contains("> level 2: close the level-up popup", output);
+		Assert.Contains("Coins 1200, XP 110", output);
 	}
 }
