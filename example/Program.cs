@@ -109,10 +109,11 @@ public static class Program
 		Fly(airplane, Airplane.State.Takeoff, spot.transform.position + new Vector3(0, 50, 0), 80);
 		Fly(airplane, Airplane.State.Flying, destination.transform.position + new Vector3(0, 200, 0), 120);
 		Fly(airplane, Airplane.State.Landed, destination.transform.position, 0);
-		if (GameObject.FindObjectOfType<LevelUpPopup>() != null)
+		LevelUpPopup levelUp = GameObject.FindObjectOfType<LevelUpPopup>();
+		if (levelUp != null)
 		{
 			Console.WriteLine("> level " + App.User.Level + ": close the level-up popup");
-			GameObject.FindObjectOfType<LevelUpPopup>().Close();
+			levelUp.Close();
 			Engine.Run(1.0f);
 		}
 		Print(hud);

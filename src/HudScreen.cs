@@ -131,11 +131,11 @@ public class HudScreen : UIScreen
 	{
 		_radarPlayer.transform.localPosition = new Vector3(position.x, position.y, 0) * _radarScale;
 		_radarPlayer.transform.rotation = Quaternion.Euler(0, 0, -headingDegrees);
-		List<Transform> shown = new List<Transform>(_radarObjectives);
+		int shown = _radarObjectives.Count;
 		foreach (VisibleOnRadar element in _radar)
-			if (element.enabled && !shown.Contains(element.transform))
-				shown.Add(element.transform);
-		_radarObjectivesLabel.text = shown.Count.ToString();
+			if (element.enabled && !_radarObjectives.Contains(element.transform))
+				shown++;
+		_radarObjectivesLabel.text = shown.ToString();
 	}
 
 	public void AddFreeFlightObjective(FreeFlightObjective objective)
