@@ -284,6 +284,14 @@ public class HudScreen : UIScreen
 			label.gameObject.SetActive(false);
 	}
 
+	void OnDisable()
+	{
+		_noticeLabel.gameObject.SetActive(false);
+		_cashLabel.gameObject.SetActive(false);
+		_xpLabel.gameObject.SetActive(false);
+		_countdownLabel.gameObject.SetActive(false);
+	}
+
 	public void OnThrottleChanged()
 	{
 		if (EventThrottleChanged != null)

@@ -31,13 +31,13 @@ public class FreeFlightTests
 		Engine.Step(0.1f);
 		Assert.Equal("1", Game.Text(hud, "_radarObjectivesLabel"));
 		LandAt(objective.MissionSpot);
-		Assert.Equal("+2", Game.Text(hud, "_noticeLabel"));
 		Assert.InRange(App.User.SoftCurrency, 200 + 100, 310);
 		Assert.Equal(110, App.User.XP);
 		Assert.True(Object.FindObjectOfType<LevelUpPopup>() != null && Level.Airplane.Paused);
 		Object.FindObjectOfType<LevelUpPopup>().Close();
 		Engine.Run(1.0f);
 		Assert.False(Level.Airplane.Paused);
+		Assert.False(Game.Shows(hud, "_noticeLabel"));
 
 		LandAt(spot);
 		Level.Screen<FreeFlightMissionScreen>().Select(0);

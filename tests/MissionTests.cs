@@ -103,6 +103,15 @@ public class MissionTests
 		Level.Fly(Airplane.State.Flying, 0, 100, 2000);
 		Level.Fly(Airplane.State.Landed, 0, 0, 3000, 0);
 		Assert.Equal("You finished 3rd", Level.FailCause());
+		Level.Screen<MissionFailScreen>().Restart();
+		Engine.Run(3.0f);
+		HudScreen hud = Level.Screen<HudScreen>();
+		Assert.Equal("3", Game.Text(hud, "_countdownLabel"));
+		hud.TogglePause();
+		Engine.Run(2.0f);
+		Level.Screen<PauseScreen>().Resume();
+		Engine.Run(8.0f);
+		Assert.False(Game.Shows(hud, "_countdownLabel"));
 	}
 
 	[Fact]
@@ -160,7 +169,7 @@ public class MissionTests
 		Engine.Step(0.1f);
 		Assert.Equal(0, Level.Airplane.Aileron);
 		Input.acceleration = new Vector3(0.4f, 0.3f, -1.0f);
-		Engine.Step(0.1f);
+		Engine.Run(0.5f);
 		Assert.Equal(0.2f, Level.Airplane.Aileron, 3);
 		Assert.True(!pause.IsActive() && hud.IsActive() && !Level.Airplane.Paused);
 		Assert.Equal(1, AudioListener.volume);

@@ -100,7 +100,6 @@ namespace UnityEngine
 				inGui = false;
 				clicked = false;
 				keys.Clear();
-			Input.acceleration = Vector3.zero;
 			}
 		}
 
@@ -144,6 +143,7 @@ namespace UnityEngine
 			Time.now = 0;
 			Time.scale = 1;
 			PlayerPrefs.values = null;
+			Input.acceleration = Vector3.zero;
 		}
 
 		static List<MonoBehaviour> Behaviours()
