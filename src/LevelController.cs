@@ -873,9 +873,10 @@ public class LevelController : MonoBehaviour
 			start = _freeFlightController.GetMissionSpot( App.SavedObjectives[0]._from );
 		}
 
-		// SpawnAirplane can return without a plane and leave the scene; the lines below still
-		// expect _airplane to be set.
+		// SpawnAirplane can return without a plane and leave the scene; then the overview ends here.
 		SpawnAirplane (start.AirplaneSpawnPoint);
+		if (_airplane == null)
+			yield break;
 		
 		// An amphibian starting on water has its landing gear toggled so that it floats rather
 		// than sits on wheels.
@@ -934,6 +935,8 @@ public class LevelController : MonoBehaviour
 		_homeScreen.SetLocationDescription(((MissionData) App.User.Regions.SelectedLevel).Location);
 		
 		SpawnAirplane (_missionController.AirplaneSpawnPoint);
+		if (_airplane == null)
+			yield break;
 		
 		_missionController.Init(_airplane);
 		

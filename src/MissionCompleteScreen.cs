@@ -188,9 +188,9 @@ public class MissionCompleteScreen : UIScreen
 		// A label appears about every tenth of the gain, e.g. 125 XP gives a label every 13 XP.
 		float valueToShow = Mathf.Ceil((finalXP-currentXp)/10);
 		
-		// Stops when the value is within 0.1 of the target; float steps can leave a small
-		// remainder.
-		while(Mathf.Abs(finalXP - currentXp) > 0.1f)
+		// Stops when the value is within 0.1 of the target or past it; float steps can leave a
+		// small remainder either way.
+		while(finalXP - currentXp > 0.1f)
 		{
 			currentXp += increment;
 			value = SetupXPValues(currentXp);

@@ -71,6 +71,12 @@ public class MissionCompleteTests
 		Assert.True(Game.Shows(screen, "_continueButton"));
 		Assert.False(Game.Shows(screen, "_levelUpPopup"));
 		Assert.Equal(0.1f, Scenes.Get<UIProgressBar>(screen, "_xpBar").value, 2);
+
+		App.User.XP = 100020;
+		App.User.LeveledUp = false;
+		screen.Show(true, false, false, 100, 0, 100000, 20);
+		Engine.Run(4);
+		Assert.True(Game.Shows(screen, "_continueButton"));
 	}
 
 	[Fact]

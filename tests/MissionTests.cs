@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -133,6 +134,15 @@ public class MissionTests
 		Engine.Run(3.0f);
 		Assert.False(App.User.Regions[0][2].Star3IsCompleted);
 		Assert.True(App.User.Regions[0][2].Star1IsCompleted);
+	}
+
+	[Theory]
+	[InlineData(1, 1)]
+	[InlineData(1, 0)]
+	public void AnAirplaneNotYetDownloadedSendsTheMissionOrFreeFlightBackToTheMenu(int region, int number)
+	{
+		Level.Play(region, number, () => App.User.SelectedAirplane = App.User.Inventory.GetItemsData<AirplaneData>().First(x => !x.IsReady));
+		Assert.Equal("Menu", Application.loadedLevelName);
 	}
 
 	[Fact]

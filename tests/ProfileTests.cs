@@ -80,6 +80,7 @@ public class ProfileTests
 		Assert.False(user.ControlTypeArcade);
 		Assert.True(user.Buyer);
 		Assert.Equal(lotteryDate.ToString("s"), user.LotteryRewardDate.ToString("s"));
+		Assert.Equal(DateTimeKind.Utc, user.LotteryRewardDate.Kind);
 		Assert.Equal(new[] { true, false, true }, new[] { user.Regions[0][1].Star1IsCompleted, user.Regions[0][1].Star2IsCompleted, user.Regions[0][1].Star3IsCompleted });
 		Assert.Equal(2, user.TotalStars());
 		Assert.True(user.Regions[1].IsUnlocked);

@@ -83,7 +83,7 @@ namespace User
 		private int _currentLotteryPrize;
 		private int _lotteryTickets;
 
-		private DateTime _lotteryRewardDate = DateTime.MinValue;
+		private DateTime _lotteryRewardDate = DateTime.SpecifyKind(DateTime.MinValue, DateTimeKind.Utc);
 		
 		private bool _unlockedSmokePowerUp;
 		private bool _unlockedWaterPowerUp;
@@ -511,8 +511,8 @@ namespace User
         }
 
         /// <summary>
-        /// The date is written with its offset so DateTime.Parse in Load can read it back. An unset
-        /// date is saved as DateTime.MinValue.
+        /// The date is written in UTC with its offset so DateTime.Parse in Load can read it back as
+        /// UTC. An unset date is saved as DateTime.MinValue.
         /// </summary>
         public SaveValue Save(SaveDocument document)
         {
@@ -570,7 +570,7 @@ namespace User
 
             if (obj.Has(SaveTag.LotteryTickets))    LotteryTickets = (int)obj[SaveTag.LotteryTickets];
 
-			if(obj.Has(SaveTag.LotteryRewardDate)) LotteryRewardDate = DateTime.Parse((string)obj[SaveTag.LotteryRewardDate]);
+			if(obj.Has(SaveTag.LotteryRewardDate)) LotteryRewardDate = DateTime.Parse((string)obj[SaveTag.LotteryRewardDate], null, System.Globalization.DateTimeStyles.AdjustToUniversal);
 
 			if (obj.Has(SaveTag.CurrentLotteryPrize))        CurrentLotteryPrize = (int)obj[SaveTag.CurrentLotteryPrize];
             if (obj.Has(SaveTag.TotalLoons))        TotalLoons = (int)obj[SaveTag.TotalLoons];
