@@ -272,7 +272,7 @@ public class LevelController : MonoBehaviour
 	IEnumerator RestorePlaneModelPosition()
 	{
 	    Vector3 start = _airplane.Model.transform.localPosition;
-		Vector3 end = new Vector3 (0.0f, 0.0f, 0.0f);
+		Vector3 end = Vector3.zero;
 		
 		const int steps = 60;
         
@@ -372,7 +372,7 @@ public class LevelController : MonoBehaviour
 			_mapBounds.EventBackToBounds += BackToBounds;
 		}
 
-		_radio.DisplayMessageEvent += new System.Action<RadioMsg> (OnRadioMessage);
+		_radio.DisplayMessageEvent += OnRadioMessage;
         
 		SpacePartition level = GameObject.FindObjectOfType<SpacePartition>();
 		if ( level != null )
@@ -491,7 +491,6 @@ public class LevelController : MonoBehaviour
 		}
 		
 		
-// R4-01 --------------------------------------------------------------------
 		// Creo que no estan reseteando los objetivos al hacer Retry on hydro, restaurarlos
         if (_returningFromSave)
 		{	
@@ -505,7 +504,6 @@ public class LevelController : MonoBehaviour
 			// Cleared so that a later level load does not restore the same objectives again.
 			App.SavedObjectives = null;
 		}
-//----------------------------------------------------------------------------		
 	}
 
 	void OnDisable()
@@ -1284,7 +1282,7 @@ public class LevelController : MonoBehaviour
     void OnRadioMessage (RadioMsg msg)
     {
 		_hudScreen.SetCurrentObjectiveDescription (msg.Message, msg.RadarAlert);
-		base.audio.PlayOneShot(_radioAudio);
+		audio.PlayOneShot(_radioAudio);
     }
     
     void ObjectiveStarted (MissionObjective started)
@@ -1537,7 +1535,7 @@ public class LevelController : MonoBehaviour
 	{
 		_collectedStars++;
 
-		base.audio.PlayOneShot(_collectStarAudio);
+		audio.PlayOneShot(_collectStarAudio);
 		
 		_hudScreen.ShowCollectStar ();
 	}
@@ -1738,7 +1736,7 @@ public class LevelController : MonoBehaviour
 		else if ( _currentObjective != null && _currentObjective.IsTimedObjective )
 			_currentMissionSavedRemaningTime = _currentObjective.RemaningTime ;
 		
-		base.audio.PlayOneShot(_checkpointAudio);
+		audio.PlayOneShot(_checkpointAudio);
 	}
 
 	void ToglePauseGame()
@@ -2112,7 +2110,7 @@ public class LevelController : MonoBehaviour
 
 		// Cycles the speed between 1x and 2x. The reset in OnDisable keeps the speed-up from
 		// carrying into other scenes.
-		Time.timeScale = _timeScale * 1.0f;
+		Time.timeScale = _timeScale;
 		
 		if(_timeScale >= 2)
 		{
@@ -2136,7 +2134,7 @@ public class LevelController : MonoBehaviour
 		_hudScreen.GainedCash(rewardAmount);
 		App.User.SoftCurrency += rewardAmount;
 		Analytics.CurrencyVariation("FreeflightBalloon", null, rewardAmount);
-		base.audio.PlayOneShot(_collectBalloonAudio);
+		audio.PlayOneShot(_collectBalloonAudio);
 		CheckEnoughtCoins();
 		
 		int xp = Mathf.Clamp(App.User.Regions.Selected.FreeFlight.BalloonXpReward, 0, 10);
