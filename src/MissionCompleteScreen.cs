@@ -292,12 +292,12 @@ public class MissionCompleteScreen : UIScreen
 		if (!AMenu.ads_ctr && _continueButton.activeInHierarchy && Btn2xRewardWww.isDone)
 		{
 			if (Btn2xRewardTexture == null) Btn2xRewardTexture = Btn2xRewardWww.texture;
-			GUI.color = new Color (1, 1, 1, 1);
-			float width_Btn = (float) (0.55f * Screen.width);
-			float heigth_Btn = (float) (0.78f * Screen.height);
-			float largura_icone_Btn = (float) (0.12f * Screen.width);
+			GUI.color = Color.white;
+			float x_Btn = 0.55f * Screen.width;
+			float y_Btn = 0.78f * Screen.height;
+			float largura_icone_Btn = 0.12f * Screen.width;
 			
-			if (GUI.Button (new Rect (width_Btn, heigth_Btn, largura_icone_Btn * 1.8f, largura_icone_Btn), Btn2xRewardTexture,
+			if (GUI.Button (new Rect (x_Btn, y_Btn, largura_icone_Btn * 1.8f, largura_icone_Btn), Btn2xRewardTexture,
 			                AMenu.Bg3DMsy))
 			{
 				AMenu.mInstance.showVideo (10, extReward);
