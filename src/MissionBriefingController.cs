@@ -64,8 +64,8 @@ public class MissionBriefingController : UIScreen
 		VideoPlayer videoPlayer = _videoRewardsTab.GetComponent<VideoPlayer>();
 		// The video reward tab is shown when a video can play and the rating prompt has already
 		// been asked, or when the user has a video reward waiting.
-		bool isVideoRewardACards = ((videoPlayer.canShow() && PlayerPrefs.GetInt("AppRaterAskedForRating") != 0) || App.User.VideoRewardAvailable);
-		_videoRewardsTab.SetActive(isVideoRewardACards);
+		bool showVideoRewardsTab = ((videoPlayer.canShow() && PlayerPrefs.GetInt("AppRaterAskedForRating") != 0) || App.User.VideoRewardAvailable);
+		_videoRewardsTab.SetActive(showVideoRewardsTab);
 
 		bool isXpIncomplete = !mission.xpAwarded;
 		// XP that was already awarded is left out and only the fixed part remains, e.g. 50 + 20
