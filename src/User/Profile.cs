@@ -618,10 +618,9 @@ namespace User
                 {
                     //By some reason some player saves doesn't include on of the mission of the new region. This will fix it. The player will get the gold rewards
                     MissionData md = _regions[1][1] as MissionData;
-                    var reward = md.FixedReward;
-                    if (_regions[0][1].Star1IsCompleted) reward += md.ApplyRewardForStar(0);
-                    if (_regions[0][1].Star2IsCompleted) reward += md.ApplyRewardForStar(1);
-                    if (_regions[0][1].Star3IsCompleted) reward += md.ApplyRewardForStar(2);
+                    if (_regions[0][1].Star1IsCompleted) md.ApplyRewardForStar(0);
+                    if (_regions[0][1].Star2IsCompleted) md.ApplyRewardForStar(1);
+                    if (_regions[0][1].Star3IsCompleted) md.ApplyRewardForStar(2);
                     App.User.SoftCurrency += md.FixedReward;
 
                     _regions[1][1].Win(_regions[0][1].Star1IsCompleted, _regions[0][1].Star2IsCompleted, _regions[0][1].Star3IsCompleted);
