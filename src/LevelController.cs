@@ -1543,7 +1543,7 @@ public class LevelController : MonoBehaviour
 	void FailLogic()
 	{
 		// Stops the loud wind loop so it does not carry on under the fail screen.
-		if ( _airplane != null && _missionController != null && _airplane != null && _missionController.LoudWindSound)
+		if ( _airplane != null && _missionController != null && _missionController.LoudWindSound)
 		{
 			_strongWindAudio.Stop();			
 		}
